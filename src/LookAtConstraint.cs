@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LookAtConstraint : MonoBehaviour
+{
+	/// <summary>
+	/// Update is empty, so this component does nothing per frame.
+	/// </summary>
+	void Update ()
+	{
+	}
+}
