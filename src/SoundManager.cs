@@ -113,8 +113,7 @@ public class SoundManager : SequenceController
         AudioClip clip = GetEffectClip(_start);
         mEffectSource.PlayOneShot(clip);
         mEngineSource.clip = GetEffectClip(_egine);
-        mEffectSource.PlayDelayed(clip.length);
-        mEngineSource.Play();
+        mEngineSource.PlayDelayed(clip.length);
     }
 
     public void EngineLevel(float _ratio)
@@ -222,7 +221,7 @@ public class SoundManager : SequenceController
         // The state is cleared before the fade starts so OnUpdate sees None and does not restart
         // the track while it fades out.
         mBgmState = CommonEnum.SceneType.None;
-        StartCoroutine(VolumeFadeOut(curBgmSource));
+        mBGMStopFadeOutCor = StartCoroutine(VolumeFadeOut(curBgmSource));
     }
 
     IEnumerator VolumeFadeIn(AudioSource _fadeIn)

@@ -678,9 +678,6 @@ public class UIBusShop : UIBase
 		// away, without calling SetData again.
 		mMyBusList.Add(mSelectData);
 
-		// 효과음 재생
-		SoundManager.Instance.PlayEffect("Celebration");
-
 		switch (mSelectData.License)
 		{
 		case 1:

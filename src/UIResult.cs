@@ -69,10 +69,8 @@ public class UIResult : UIBase
 		mNoticeArr[1]	= mSubBoader.Find("Grid/Notice1").GetComponent<UINoticeLine>();
 		mNoticeArr[2]	= mSubBoader.Find("Grid/Notice2").GetComponent<UINoticeLine>();
 		
-		mPassBonusLabel	= mMainBoader.Find("Reward/StarBonusLabel").GetComponent<UILabel>();
-		// Note that the Pass and Star fields are bound to each other's object names; SetMainBoard
-		// shows them by mission type.
-		mStarBonusLabel = mMainBoader.Find("Reward/PassBonusLabel").GetComponent<UILabel>();
+		mPassBonusLabel	= mMainBoader.Find("Reward/PassBonusLabel").GetComponent<UILabel>();
+		mStarBonusLabel = mMainBoader.Find("Reward/StarBonusLabel").GetComponent<UILabel>();
 		mMissionPayLabel	= mMainBoader.Find("Reward/MissionPayLabel").GetComponent<UILabel>();
 		mPassangerPayLabel	= mMainBoader.Find("Reward/PassangerPayLabel").GetComponent<UILabel>();
 		mLicensePartsLabel	= mMainBoader.Find("Reward/LicenseLabel").GetComponent<UILabel>();
@@ -270,8 +268,8 @@ public class UIResult : UIBase
 				int starCnt = PlayManager.Instance.kMissionStar;
 				
 				// Stars start 0.2s apart, plus 0.4s for the last to finish. For example, 3 stars
-				// give 3*0.2+0.4 = 1.0s. curTime is not reset here, so this wait counts from the
-				// end of the board tween.
+				// give 3*0.2+0.4 = 1.0s.
+				curTime = 0.0f;
 				maxTime = starCnt * 0.2f + 0.4f;
 				for(int index = 0; index < starCnt; ++index)
 				{
