@@ -293,6 +293,9 @@ public class AdManager : SequenceController
 
     void OnApplicationQuit()
     {
+        // Save the live values.
+        LocalInfo.rewardTimer = kVideoRewardTimer;
+        LocalInfo.freeTimer = kFreeRewardTimer;
     }
 }
 public class AdColon : MonoBehaviour 

@@ -1,7 +1,7 @@
 using System.Globalization;
 using UnityEngine;
 
-public class ColorHelper
+public static class ColorHelper
 {
     /// <summary>
     /// Reads "RRGGBB" as opaque; e.g. "FF8000" is orange. A leading '#' or a shorter string throws.
@@ -29,7 +29,7 @@ public class ColorHelper
     /// <summary>
     /// Color is a struct, so the caller's value is unchanged; use the returned copy.
     /// </summary>
-    public static Color SetAlpha(Color _color, float _a)
+    public static Color SetAlpha(this Color _color, float _a)
     {
         _color.a = _a;
         return _color;

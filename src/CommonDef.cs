@@ -11,7 +11,8 @@ public enum RotationType
 {
     Pivot,
     Self,
-    Angle
+    Angle,
+    Attack
 }
 
 public static class CommonDef

@@ -251,9 +251,9 @@ public class UIStageSelect : UIBase
             switch ((CommonEnum.ModeType)LocalInfo.recentMode)
             {
                 case CommonEnum.ModeType.NormalAndTraing:
-                    // A stage whose main mission type is None is played as Training in normal
-                    // mode, and is disabled with "-/-" in the other two modes.
-                    if (Recorder.instance.GetMainMissionType(i) == CommonEnum.MissionType.None)
+                    // A stage whose main mission type is Training shows its Training progress in
+                    // normal mode, and is disabled with "-/-" in the other two modes.
+                    if (Recorder.instance.GetMainMissionType(i) == CommonEnum.MissionType.Training)
                     {
                         mStageButtonArr[i].isEnabled = Recorder.instance.IsOpenMission(i, CommonEnum.MissionType.Training);
 
@@ -271,7 +271,7 @@ public class UIStageSelect : UIBase
                     break;
 
                 case CommonEnum.ModeType.AccidentFree:
-                    if (Recorder.instance.GetMainMissionType(i) == CommonEnum.MissionType.None)
+                    if (Recorder.instance.GetMainMissionType(i) == CommonEnum.MissionType.Training)
                     {
                         mStageButtonArr[i].isEnabled = false;
                         text.text = "-/-";
@@ -286,7 +286,7 @@ public class UIStageSelect : UIBase
                     break;
 
                 case CommonEnum.ModeType.Crazy:
-                    if (Recorder.instance.GetMainMissionType(i) == CommonEnum.MissionType.None)
+                    if (Recorder.instance.GetMainMissionType(i) == CommonEnum.MissionType.Training)
                     {
                         mStageButtonArr[i].isEnabled = false;
                         text.text = "-/-";

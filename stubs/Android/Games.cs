@@ -1,0 +1,88 @@
+// Plain stand-in for Stan's Assets Android Native Google Play games (SA.Android.GMS.Games): leaderboards show nothing.
+using System;
+using SA.Android.App;
+using SA.Android.Content;
+using SA.Android.GMS.Auth;
+using UnityEngine;
+
+namespace SA.Android.GMS.Games
+{
+    public static class AN_Games
+    {
+        private static AN_GamesClient sGamesClient = new AN_GamesClient();
+
+        static AN_Games()
+        {
+            // A reset starts the device over: pop-up settings are forgotten.
+            EngineHost.ResetDone += () => sGamesClient = new AN_GamesClient();
+        }
+
+        public static AN_LeaderboardsClient GetLeaderboardsClient()
+        {
+            return new AN_LeaderboardsClient();
+        }
+
+        public static AN_GamesClient GetGamesClient()
+        {
+            return sGamesClient;
+        }
+    }
+
+    public class AN_LeaderboardsClient
+    {
+        internal AN_LeaderboardsClient()
+        {
+        }
+
+        /// <summary>
+        /// Answers at once: an intent for the leaderboards screen once an account has signed in,
+        /// a failure before.
+        /// </summary>
+        public void GetAllLeaderboardsIntent(Action<AN_LeaderboardsIntentResult> callback)
+        {
+            bool signedIn = AN_GoogleSignIn.GetLastSignedInAccount() != null;
+            callback(new AN_LeaderboardsIntentResult(signedIn ? new AN_Intent() : null));
+        }
+    }
+
+    public class AN_LeaderboardsIntentResult
+    {
+        public bool IsSucceeded { get; private set; }
+
+        public AN_Intent Intent { get; private set; }
+
+        internal AN_LeaderboardsIntentResult(AN_Intent intent)
+        {
+            Intent = intent;
+            IsSucceeded = intent != null;
+        }
+    }
+
+    /// <summary>
+    /// Keeps where achievement pop-ups would show; nothing is drawn here.
+    /// </summary>
+    public class AN_GamesClient
+    {
+        private AN_MainActivity mViewForPopups;
+        private int mGravityForPopups;
+
+        public void SetViewForPopups(AN_MainActivity view)
+        {
+            mViewForPopups = view;
+        }
+
+        public void SetGravityForPopups(int gravity)
+        {
+            mGravityForPopups = gravity;
+        }
+    }
+
+    /// <summary>
+    /// Android's android.view.Gravity values.
+    /// </summary>
+    public static class AN_Gravity
+    {
+        public const int CENTER_HORIZONTAL = 0x01;
+        public const int TOP = 0x30;
+    }
+}

@@ -1,0 +1,129 @@
+// Plain stand-in for Stan's Assets Android Native Google sign-in (SA.Android.GMS.Auth): signs in a local stand-in account.
+using System;
+using UnityEngine;
+
+namespace SA.Android.GMS.Auth
+{
+    public static class AN_GoogleSignIn
+    {
+        private static AN_GoogleSignInAccount sLastSignedInAccount;
+
+        static AN_GoogleSignIn()
+        {
+            // A reset starts the device over: nobody has signed in yet.
+            EngineHost.ResetDone += () => sLastSignedInAccount = null;
+        }
+
+        /// <summary>
+        /// The account of the last successful sign-in, or null before any.
+        /// </summary>
+        public static AN_GoogleSignInAccount GetLastSignedInAccount()
+        {
+            return sLastSignedInAccount;
+        }
+
+        public static AN_GoogleSignInClient GetClient(AN_GoogleSignInOptions options)
+        {
+            return new AN_GoogleSignInClient(options);
+        }
+
+        internal static void SignedIn(AN_GoogleSignInAccount account)
+        {
+            sLastSignedInAccount = account;
+        }
+    }
+
+    public class AN_GoogleSignInOptions
+    {
+        public const int DEFAULT_GAMES_SIGN_IN = 1;
+
+        private readonly int mSignInType;
+        private readonly bool mRequestId;
+        private readonly bool mRequestEmail;
+        private readonly bool mRequestProfile;
+
+        private AN_GoogleSignInOptions(int signInType, bool requestId, bool requestEmail, bool requestProfile)
+        {
+            mSignInType = signInType;
+            mRequestId = requestId;
+            mRequestEmail = requestEmail;
+            mRequestProfile = requestProfile;
+        }
+
+        public class Builder
+        {
+            private readonly int mSignInType;
+            private bool mRequestId;
+            private bool mRequestEmail;
+            private bool mRequestProfile;
+
+            public Builder(int signInType)
+            {
+                mSignInType = signInType;
+            }
+
+            public void RequestId()
+            {
+                mRequestId = true;
+            }
+
+            public void RequestEmail()
+            {
+                mRequestEmail = true;
+            }
+
+            public void RequestProfile()
+            {
+                mRequestProfile = true;
+            }
+
+            public AN_GoogleSignInOptions Build()
+            {
+                return new AN_GoogleSignInOptions(mSignInType, mRequestId, mRequestEmail, mRequestProfile);
+            }
+        }
+    }
+
+    public class AN_GoogleSignInClient
+    {
+        private readonly AN_GoogleSignInOptions mOptions;
+
+        internal AN_GoogleSignInClient(AN_GoogleSignInOptions options)
+        {
+            mOptions = options;
+        }
+
+        /// <summary>
+        /// Succeeds at once for the local stand-in account, which then is the last signed-in account.
+        /// </summary>
+        public void SignIn(Action<AN_GoogleSignInResult> callback)
+        {
+            AN_GoogleSignInAccount account = new AN_GoogleSignInAccount();
+            AN_GoogleSignIn.SignedIn(account);
+            callback(new AN_GoogleSignInResult(account));
+        }
+    }
+
+    public class AN_GoogleSignInResult
+    {
+        public bool IsSucceeded { get; private set; }
+
+        public AN_GoogleSignInAccount Account { get; private set; }
+
+        internal AN_GoogleSignInResult(AN_GoogleSignInAccount account)
+        {
+            Account = account;
+            IsSucceeded = account != null;
+        }
+    }
+
+    /// <summary>
+    /// The local stand-in account; src reads nothing from it.
+    /// </summary>
+    public class AN_GoogleSignInAccount
+    {
+        internal AN_GoogleSignInAccount()
+        {
+        }
+    }
+}

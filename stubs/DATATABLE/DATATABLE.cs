@@ -1,0 +1,4 @@
+// Plain stand-in for the DATATABLE namespace: src only imports it (UIResult).
+namespace DATATABLE
+{
+}

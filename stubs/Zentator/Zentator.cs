@@ -1,0 +1,4 @@
+// Plain stand-in for the Zentator namespace: src only imports it (UICourseSelect, UILobbyTutorial).
+namespace Zentator
+{
+}
