@@ -67,7 +67,8 @@ public static partial class ExampleGame
     /// One command; false for quit. Paths with spaces go in double quotes.
     ///   wait SECONDS              run the game for that long
     ///   send PATH METHOD [ARG]    a tap on the button at PATH wired to METHOD (on it or its nearest parent
-    ///                             that has one); a UIData parameter gets the button's UIData, kNumber = ARG if given
+    ///                             that has one; not when the button is disabled); a UIData parameter gets
+    ///                             the button's UIData, with kNumber = ARG if given
     ///   touch PATH down|up [X Y]  a finger down (at screen X Y) or up on the object at PATH
     ///   key NAME                  press and release a key (a KeyCode name)
     ///   show [PATH]               the active objects under PATH, or under every root, with label texts
@@ -80,32 +81,40 @@ public static partial class ExampleGame
         {
             return true;
         }
-        switch (args[0])
+        try
         {
-            case "wait":
-                EngineHost.Run(float.Parse(args[1], CultureInfo.InvariantCulture));
-                break;
-            case "send":
-                Send(args[1], args[2], args.Count > 3 ? args[3] : null, _output);
-                EngineHost.Frame();
-                break;
-            case "touch":
-                Touch(args, _output);
-                EngineHost.Frame();
-                break;
-            case "key":
-                EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[1]));
-                EngineHost.Frames(2);
-                break;
-            case "show":
-                Show(args.Count > 1 ? args[1] : null, _output);
-                break;
-            case "quit":
-                EngineHost.Quit();
-                return false;
-            default:
-                _output.WriteLine("unknown command: " + args[0]);
-                break;
+            switch (args[0])
+            {
+                case "wait":
+                    EngineHost.Run(float.Parse(args[1], CultureInfo.InvariantCulture));
+                    break;
+                case "send":
+                    Send(args[1], args[2], args.Count > 3 ? args[3] : null, _output);
+                    EngineHost.Frame();
+                    break;
+                case "touch":
+                    Touch(args, _output);
+                    EngineHost.Frame();
+                    break;
+                case "key":
+                    EngineHost.PressKey(Enum.Parse<KeyCode>(args[1]));
+                    EngineHost.Frames(2);
+                    break;
+                case "show":
+                    Show(args.Count > 1 ? args[1] : null, _output);
+                    break;
+                case "quit":
+                    EngineHost.Quit();
+                    return false;
+                default:
+                    _output.WriteLine("unknown command: " + args[0]);
+                    break;
+            }
+        }
+        // A missing argument (ArgumentOutOfRangeException) or one that does not parse.
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException || e is InvalidCastException)
+        {
+            _output.WriteLine("bad command: " + _line + " (" + e.Message + ")");
         }
         return true;
     }
@@ -159,6 +168,13 @@ public static partial class ExampleGame
         GameObject target = Target(_path, _output);
         if (target == null)
         {
+            return;
+        }
+        // A disabled button takes no tap (GetComponents: a placeholder would gain a button from the question).
+        UIButton[] buttons = target.GetComponents<UIButton>();
+        if (buttons.Length > 0 && !buttons[0].isEnabled)
+        {
+            _output.WriteLine("disabled button " + _path);
             return;
         }
         for (Transform t = target.transform; t != null; t = t.parent)

@@ -40,8 +40,17 @@ public static partial class ExampleGame
         GameObject ui = Root<LobbyUIRoot>("Lobby UI Root").gameObject;
         Panel<UILobbyTopMenu>(ui, "TopMenu");
         Panel<UIMainMenu>(ui, "MainMenu");
-        Panel<UIStageSelect>(ui, "StageSelect");
-        Panel<UICourseSelect>(ui, "CourseSelect");
+        GameObject stageSelect = Panel<UIStageSelect>(ui, "StageSelect").gameObject;
+        // The stage pages side by side, one window apart, as the scroll view shows them.
+        for (int i = 0; i < CommonDef.MAX_PAGE_COUNT; i++)
+        {
+            Node(stageSelect, "Scroll View/Grid/Page" + i).transform.localPosition = new Vector3(1000 * i, 0, 0);
+        }
+        GameObject courseSelect = Panel<UICourseSelect>(ui, "CourseSelect").gameObject;
+        // The mode names are fixed texts, relabelled through UILanguage.
+        Marked(courseSelect, "Normal/Label", 90200004);
+        Marked(courseSelect, "AccidentFree/Label", 90200005);
+        Marked(courseSelect, "Crazy/Label", 90200006);
         Panel<UICashShop>(ui, "CashShop");
         Panel<UISetting>(ui, "Setting");
         Panel<UICouponBox>(ui, "CouponBox");
@@ -107,5 +116,15 @@ public static partial class ExampleGame
         Root<PlayManager>("PlayManager");
         Root<Camera>("StageCamera").gameObject.AddComponent<StageCamera>();
         Root<PoolManager>("PoolManager");
+    }
+
+    /// <summary>
+    /// A fixed label at a path under _parent, marked with the text id it shows.
+    /// </summary>
+    static void Marked(GameObject _parent, string _path, int _textId)
+    {
+        UILanguage marked = Node<UILanguage>(_parent, _path);
+        marked.kLangeageUID = _textId;
+        marked.gameObject.AddComponent<UILabel>();
     }
 }

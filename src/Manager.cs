@@ -74,6 +74,7 @@ public class Manager : MonoBehaviour
         if (kNextScene == CommonEnum.SceneType.Stage && kIsLoadedStage)
         {
             kCurScene = CommonEnum.SceneType.Stage;
+            Relabel(StageUIRoot.Instance);
         }
         else
         {
@@ -151,7 +152,8 @@ public class Manager : MonoBehaviour
     }
 
     /// <summary>
-    /// Loads _scene beside Common and waits until its UI root is awake.
+    /// Loads _scene beside Common, with time running (the pause screen stops it), and waits until
+    /// the scene's UI root is awake.
     /// </summary>
     IEnumerator LoadScene(CommonEnum.SceneType _scene)
     {
@@ -166,6 +168,7 @@ public class Manager : MonoBehaviour
                 yield return null;
             }
             kIsLoadedLobby = true;
+            Relabel(LobbyUIRoot.Instance);
         }
         else
         {
@@ -174,7 +177,17 @@ public class Manager : MonoBehaviour
                 yield return null;
             }
             kIsLoadedStage = true;
+            Relabel(StageUIRoot.Instance);
         }
+    }
+
+    /// <summary>
+    /// A language change relabels only the scenes loaded at that time, so each scene's UILanguage
+    /// labels take the saved language when it comes up.
+    /// </summary>
+    static void Relabel(Component _root)
+    {
+        LangHelper.Translation(LocalInfo.language, _root.GetComponentsInChildren<UILanguage>(true));
     }
 
     /// <summary>
@@ -183,7 +196,6 @@ public class Manager : MonoBehaviour
     /// </summary>
     IEnumerator Reveal(UITitle _title)
     {
-        Time.timeScale = 1f;
         _title.SetProgress(100);
         _title.ActProgress(false);
         yield return new WaitForSecondsRealtime(1f);

@@ -16,35 +16,19 @@ public class PlayManager : MonoBehaviour
     public CommonEnum.ModeType kCurrentMode;
     [HideInInspector]
     public CommonEnum.MissionType kMissionType;
+    // kIsPlay: driving under way, from the engine start until the mission ends.
     [HideInInspector]
-    public int kCurStageIndex;
-    // Driving under way: from the engine start until the mission ends.
-    [HideInInspector]
-    public bool kIsPlay;
-    [HideInInspector]
-    public bool kIsFinish;
-    [HideInInspector]
-    public bool kIsClear;
-    [HideInInspector]
-    public int kMissionStar;
+    public bool kIsPlay, kIsFinish, kIsClear;
     // Target stop (BusStop.kRegistList index) and the stop the bus stands in (-1 = none).
     [HideInInspector]
-    public int kNextBusStopIndex;
+    public int kNextBusStopIndex, kStayBusStopIndex = -1;
     [HideInInspector]
-    public int kStayBusStopIndex = -1;
+    public int kCurStageIndex, kMissionStar, kCrashCount;
     [HideInInspector]
-    public float kRemainTime;
-    [HideInInspector]
-    public float kDriveTime;
-    [HideInInspector]
-    public int kCrashCount;
+    public float kRemainTime, kDriveTime;
     // Fares, gems and riders delivered so far in this mission.
     [HideInInspector]
-    public int kPassengerGold;
-    [HideInInspector]
-    public int kGemCount;
-    [HideInInspector]
-    public int kDeliveredCount;
+    public int kPassengerGold, kGemCount, kDeliveredCount;
 
     private struct Rider
     {

@@ -1,6 +1,7 @@
 // Plain stand-in for the NGUI interface library's UICenterOnChild: CenterOn(t) moves the scroll view above it so
 // that t sits in the middle, sets centeredObject and raises onCenter at once; the move settles (no animation here)
-// and onFinished is raised on the next frame in which this component updates.
+// and onFinished is raised on the next frame in which this component updates. Switched on, it centres on the
+// active child nearest the middle, as NGUI does.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
@@ -30,6 +31,27 @@ public class UICenterOnChild : MonoBehaviour
         if (onCenter != null)
         {
             onCenter(mCenteredObject);
+        }
+    }
+
+    private void OnEnable()
+    {
+        UIScrollView scrollView = GetComponentInParent<UIScrollView>();
+        Transform nearest = null;
+        float best = float.MaxValue;
+        for (int i = 0; scrollView != null && i < transform.childCount; i++)
+        {
+            Transform child = transform.GetChild(i);
+            float distance = scrollView.DistanceFromCentre(child.position);
+            if (child.gameObject.activeSelf && distance < best)
+            {
+                best = distance;
+                nearest = child;
+            }
+        }
+        if (nearest != null)
+        {
+            CenterOn(nearest);
         }
     }
 

@@ -24,6 +24,13 @@ public class UIScrollView : MonoBehaviour
         transform.localPosition = StartPosition() - offset;
     }
 
+    // How far the scroll view is from having the given point in the middle of its window.
+    public float DistanceFromCentre(Vector3 worldPoint)
+    {
+        Vector3 offset = Vector3.Scale(transform.InverseTransformPoint(worldPoint), transform.localScale);
+        return (StartPosition() - offset - transform.localPosition).magnitude;
+    }
+
     private Vector3 StartPosition()
     {
         if (!mHasStart)

@@ -159,6 +159,26 @@ namespace UnityEngine
             }
         }
 
+        // A loaded scene wakes its objects children first, so a UI root that hides its panels in its own Awake
+        // finds them already awake (the game's roots run after their panels, as its script order had them).
+        private static void WakeChildrenFirst(GameObject go)
+        {
+            foreach (Transform child in go.m_Transform.m_Children.ToArray())
+            {
+                WakeChildrenFirst(child.m_GameObject);
+            }
+            if (!go.m_Destroyed && go.IsLiveActive)
+            {
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    if (c is MonoBehaviour mb)
+                    {
+                        Reconcile(mb);
+                    }
+                }
+            }
+        }
+
         public static void Reconcile(MonoBehaviour mb)
         {
             if (mb.m_Destroyed)
@@ -376,6 +396,7 @@ namespace UnityEngine
             }
             foreach (GameObject root in roots)
             {
+                WakeChildrenFirst(root);
                 Refresh(root);
             }
         }
