@@ -134,7 +134,8 @@ public static partial class ExampleGame
     /// Map "Map/Town": two traffic roads crossing at a crossroad at the origin (eastbound on z = 3,
     /// northbound on x = -3), both respawn curves that continue at each other; every traffic point is
     /// at least 10 apart, and each road has a point just past the junction, where a crossing car
-    /// counts as through. A navigation track per stop, the bus start spot and two stops.
+    /// counts as through. A navigation track per stop, the bus start spot and two stops; a train on
+    /// its railway, a walking pedestrian and a speed bump on the bus lane.
     /// </summary>
     static GameObject BuildTown()
     {
@@ -166,7 +167,43 @@ public static partial class ExampleGame
         GameObject stops = Part<BusStopGroup>(root, "BusStops", Vector3.zero).gameObject;
         Stop(stops, "BusStop0", STOP0);
         Stop(stops, "BusStop1", STOP1);
+
+        BuildTrain(root);
+
+        // A pedestrian on the pavement south of the bus lane, walking east and back.
+        GameObject walker = Part(root, "Walker", new Vector3(-40f, 0f, -12f));
+        walker.transform.rotation = EAST;
+        walker.AddComponent<Animator>();
+        Box(walker, new Vector3(0f, 0.9f, 0f), new Vector3(0.6f, 1.8f, 0.6f));
+        walker.AddComponent<People>().kState = People.State.Walk;
+
+        // A speed bump across the bus lane between the crossroad and stop 1 (a trigger, as SpeedBump
+        // takes OnTriggerEnter).
+        GameObject bump = Part<SpeedBump>(root, "SpeedBump", new Vector3(15f, 0f, -3f)).gameObject;
+        Box(bump, new Vector3(0f, 0.25f, 0f), new Vector3(1f, 0.5f, 5f)).isTrigger = true;
         return root;
+    }
+
+    /// <summary>
+    /// A railway south of the town, bent at its east end and starting over at its west end, with a
+    /// train of three 6-long cars on it. The cars are children of the train's kinematic body, so a
+    /// hit on any of them reaches the Train.
+    /// </summary>
+    static void BuildTrain(GameObject _map)
+    {
+        TrackCurve rail = Track(Part(_map, "Railway", Vector3.zero), "0",
+            new Vector3(-90f, 0f, -40f), new Vector3(30f, 0f, -40f), new Vector3(30f, 0f, -100f));
+        rail.kNextCurves.Add(rail);
+
+        Train train = Part<Train>(_map, "Train", Vector3.zero);
+        train.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        train.kCurTrack = rail;
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject car = Part(train.gameObject, "Car" + i, Vector3.zero);
+            Box(car, new Vector3(0f, 1.5f, 0f), new Vector3(3f, 3f, 6f));
+            train.kTrailerList.Add(car.transform);
+        }
     }
 
     /// <summary>

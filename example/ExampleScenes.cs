@@ -39,7 +39,9 @@ public static partial class ExampleGame
     {
         GameObject ui = Root<LobbyUIRoot>("Lobby UI Root").gameObject;
         Panel<UILobbyTopMenu>(ui, "TopMenu");
-        Panel<UIMainMenu>(ui, "MainMenu");
+        GameObject mainMenu = Panel<UIMainMenu>(ui, "MainMenu").gameObject;
+        // The Google button: signs in, or opens the leaderboards once signed in.
+        Node<LoginLeaderBoard>(mainMenu, "LeaderBoardButton");
         GameObject stageSelect = Panel<UIStageSelect>(ui, "StageSelect").gameObject;
         // The stage pages side by side, one window apart, as the scroll view shows them.
         for (int i = 0; i < CommonDef.MAX_PAGE_COUNT; i++)

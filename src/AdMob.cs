@@ -179,7 +179,9 @@ public class AdMob : MonoBehaviour {
 
 		AdManager.Instance.InterstitialTrigger();
 
+		// A destroyed ad cannot load again: a new one takes its place for the next request.
 		mInterstitialAd.Destroy();
+		InterstitialAdPrepare();
 	}
 
 

@@ -183,7 +183,8 @@ public class CollisionUnit : BaseUnit
     {
         if (_col.gameObject.layer == GameManager.LAYER_MASK_PLAYER)
         {
-            if (gameObject.layer == GameManager.LAYER_MASK_VEHICLE)
+            // A Train also sits on the vehicle layer but has no Vehicle: no horn, no held vehicle.
+            if (gameObject.layer == GameManager.LAYER_MASK_VEHICLE && GetComponent<Vehicle>() != null)
             {
                 // Only one vehicle at a time is held as the crash vehicle; while one is held, this
                 // method returns before the horn and the crash.

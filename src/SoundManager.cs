@@ -13,6 +13,7 @@ public class SoundManager : SequenceController
 
     AudioSource[] mBGMSource = new AudioSource[3];
     Coroutine mBGMPlayFadeInCor, mBGMStopFadeOutCor;
+    AudioSource mBGMFadeOutSource;
     AudioSource mEffectSource, mAmbientSource, mEngineSource, mHornSource;
     CommonEnum.SceneType mBgmState = CommonEnum.SceneType.None;
 
@@ -129,6 +130,9 @@ public class SoundManager : SequenceController
     
     public void HornOn()
     {
+        if(LocalInfo.effectSound == false) {
+            return ;
+        }
         mHornSource.clip = GetEffectClip("Bus Horn");
         mHornSource.Play();
     }
@@ -155,6 +159,15 @@ public class SoundManager : SequenceController
         // The array is indexed by casting the scene type, so every state passed here must map to a
         // slot that Awake filled.
         AudioSource curBgmSource = mBGMSource[(int)_state];
+
+        // A fade-out still running (music switched off and on again, or stopped for an ad) would stop
+        // the music at its end: it is called off and its track stopped, so the music starts afresh.
+        if (mBGMStopFadeOutCor != null)
+        {
+            StopCoroutine(mBGMStopFadeOutCor);
+            mBGMStopFadeOutCor = null;
+            mBGMFadeOutSource.Stop();
+        }
 
         // A track that is already playing is left alone, so repeated calls from PlayUpdate do not
         // restart it.
@@ -221,6 +234,7 @@ public class SoundManager : SequenceController
         // The state is cleared before the fade starts so OnUpdate sees None and does not restart
         // the track while it fades out.
         mBgmState = CommonEnum.SceneType.None;
+        mBGMFadeOutSource = curBgmSource;
         mBGMStopFadeOutCor = StartCoroutine(VolumeFadeOut(curBgmSource));
     }
 

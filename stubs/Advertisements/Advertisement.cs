@@ -24,11 +24,13 @@ namespace UnityEngine.Advertisements
         }
 
         /// <summary>
-        /// The ad plays through at once: Finished when it was ready, Failed before initialisation.
+        /// The ad plays through at once: Finished when it was ready, Failed before initialisation or when a
+        /// test marked this show to fail (AdsStandIn.FailNextShow).
         /// </summary>
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
+            bool failed = AdsStandIn.TakeFailMark();
+            ShowResult result = IsReady(placementId) && !failed ? ShowResult.Finished : ShowResult.Failed;
             if (options != null && options.resultCallback != null)
                 options.resultCallback(result);
         }

@@ -18,12 +18,13 @@ namespace SA.Android.App
         private bool mIsFinished;
 
         /// <summary>
-        /// The started screen draws nothing here and returns at once with its result.
+        /// The started screen is shown (AndroidStandIn.Shown) and returns at once with its result.
         /// </summary>
         public void StartActivityForResult(AN_Intent intent, Action<AN_IntentResult> callback)
         {
             if (mIsFinished)
                 throw new InvalidOperationException("AN_ProxyActivity: the activity has finished.");
+            AndroidStandIn.Show(intent.mScreen);
             callback(new AN_IntentResult());
         }
 

@@ -41,7 +41,7 @@ namespace SA.Android.GMS.Games
         public void GetAllLeaderboardsIntent(Action<AN_LeaderboardsIntentResult> callback)
         {
             bool signedIn = AN_GoogleSignIn.GetLastSignedInAccount() != null;
-            callback(new AN_LeaderboardsIntentResult(signedIn ? new AN_Intent() : null));
+            callback(new AN_LeaderboardsIntentResult(signedIn ? new AN_Intent("Leaderboards") : null));
         }
     }
 
@@ -59,16 +59,21 @@ namespace SA.Android.GMS.Games
     }
 
     /// <summary>
-    /// Keeps where achievement pop-ups would show; nothing is drawn here.
+    /// Keeps where the games pop-ups show; nothing is drawn here.
     /// </summary>
     public class AN_GamesClient
     {
         private AN_MainActivity mViewForPopups;
         private int mGravityForPopups;
 
+        /// <summary>
+        /// With a view for its pop-ups, the games service greets a signed-in player with its welcome pop-up.
+        /// </summary>
         public void SetViewForPopups(AN_MainActivity view)
         {
             mViewForPopups = view;
+            if (view != null && AN_GoogleSignIn.GetLastSignedInAccount() != null)
+                AndroidStandIn.Show("Welcome");
         }
 
         public void SetGravityForPopups(int gravity)

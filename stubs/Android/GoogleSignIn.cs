@@ -94,10 +94,12 @@ namespace SA.Android.GMS.Auth
         }
 
         /// <summary>
-        /// Succeeds at once for the local stand-in account, which then is the last signed-in account.
+        /// Shows the sign-in sheet and succeeds at once for the local stand-in account, which then is the last
+        /// signed-in account.
         /// </summary>
         public void SignIn(Action<AN_GoogleSignInResult> callback)
         {
+            AndroidStandIn.Show("SignIn");
             AN_GoogleSignInAccount account = new AN_GoogleSignInAccount();
             AN_GoogleSignIn.SignedIn(account);
             callback(new AN_GoogleSignInResult(account));

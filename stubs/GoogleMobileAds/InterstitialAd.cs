@@ -1,4 +1,5 @@
-// Plain stand-in for the Google Mobile Ads plug-in's InterstitialAd: a request loads at once; showing closes at once.
+// Plain stand-in for the Google Mobile Ads plug-in's InterstitialAd: a request loads at once; showing closes at
+// once; a destroyed ad is done with (one ad object serves until it is destroyed).
 using System;
 
 namespace GoogleMobileAds.Api
@@ -7,6 +8,7 @@ namespace GoogleMobileAds.Api
     {
         private readonly string mAdUnitId;
         private bool mIsLoaded;
+        private bool mIsDestroyed;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<EventArgs> OnAdClosed;
@@ -16,8 +18,14 @@ namespace GoogleMobileAds.Api
             mAdUnitId = adUnitId;
         }
 
+        /// <summary>
+        /// Loads at once and raises OnAdLoaded; a destroyed ad loads nothing and raises nothing.
+        /// </summary>
         public void LoadAd(AdRequest request)
         {
+            if (mIsDestroyed)
+                return;
+
             mIsLoaded = true;
             if (OnAdLoaded != null)
                 OnAdLoaded(this, EventArgs.Empty);
@@ -42,11 +50,12 @@ namespace GoogleMobileAds.Api
         }
 
         /// <summary>
-        /// Drops the loaded ad; a later LoadAd loads a new one.
+        /// Frees the ad: it is not loaded and cannot load again, so the next ad needs a new InterstitialAd.
         /// </summary>
         public void Destroy()
         {
             mIsLoaded = false;
+            mIsDestroyed = true;
         }
     }
 }

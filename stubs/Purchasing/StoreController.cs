@@ -34,7 +34,11 @@ namespace UnityEngine.Purchasing
             if (StoreStandIn.TakePaidMark())
                 mListener.ProcessPurchase(new PurchaseEventArgs(product));
             else
+            {
+                // The store's own sheet tells the player; here it is a line on the console.
+                Debug.Log("Store: the purchase of " + product.definition.id + " was declined.");
                 mListener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+            }
         }
     }
 }
