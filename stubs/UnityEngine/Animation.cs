@@ -7,16 +7,13 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         private readonly float m_Length;
-        private readonly float m_NormalizedTime;
 
-        internal AnimatorStateInfo(float length, float normalizedTime)
+        internal AnimatorStateInfo(float length)
         {
             m_Length = length;
-            m_NormalizedTime = normalizedTime;
         }
 
         public float length => m_Length;
-        public float normalizedTime => m_NormalizedTime;
     }
 
     public class Animator : Behaviour
@@ -42,7 +39,7 @@ namespace UnityEngine
             {
                 throw new ArgumentException("Invalid layer index " + layerIndex);
             }
-            return new AnimatorStateInfo(1f, 1f);
+            return new AnimatorStateInfo(1f);
         }
     }
 

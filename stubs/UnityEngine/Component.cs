@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
 
-        public string tag => m_GameObject.tag;
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
@@ -28,11 +27,6 @@ namespace UnityEngine
         }
 
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName)
-        {
-            m_GameObject.SendMessage(methodName, null);
-        }
     }
 
     public class Behaviour : Component

@@ -9,16 +9,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_Seconds = seconds;
-        }
-    }
-
     public class WaitForSecondsRealtime
     {
         internal readonly float m_Seconds;
@@ -52,7 +42,7 @@ namespace UnityEngine
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         private object m_Wait;
         private int m_ReadyFrame;        // earliest frame to resume in
-        private double m_ResumeAt;       // for WaitForSeconds (scaled) and WaitForSecondsRealtime (unscaled)
+        private double m_ResumeAt;       // for WaitForSecondsRealtime (unscaled)
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -68,10 +58,6 @@ namespace UnityEngine
             if (m_Done || m_Wait is WaitForEndOfFrame || Time.s_FrameCount < m_ReadyFrame)
             {
                 return false;
-            }
-            if (m_Wait is WaitForSeconds)
-            {
-                return Time.s_Time + Epsilon >= m_ResumeAt;
             }
             if (m_Wait is WaitForSecondsRealtime)
             {
@@ -123,11 +109,7 @@ namespace UnityEngine
                 }
                 m_Wait = yielded;
                 m_ReadyFrame = Time.s_FrameCount + 1;
-                if (yielded is WaitForSeconds seconds)
-                {
-                    m_ResumeAt = Time.s_Time + seconds.m_Seconds;
-                }
-                else if (yielded is WaitForSecondsRealtime realtime)
+                if (yielded is WaitForSecondsRealtime realtime)
                 {
                     m_ResumeAt = Time.s_UnscaledTime + realtime.m_Seconds;
                 }

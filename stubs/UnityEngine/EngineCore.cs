@@ -35,7 +35,6 @@ namespace UnityEngine
         public static readonly List<Collider> Colliders = new List<Collider>();
         public static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         public static readonly List<InvokeEntry> Invokes = new List<InvokeEntry>();
-        public static readonly List<Object> PendingDestroy = new List<Object>();
         public static readonly List<SceneRecord> Scenes = new List<SceneRecord>();         // loaded, in load order
         public static readonly SceneRecord DontDestroyScene = new SceneRecord { name = "DontDestroyOnLoad" };
         public static readonly List<KeyValuePair<string, LoadSceneMode>> SceneLoads = new List<KeyValuePair<string, LoadSceneMode>>();
@@ -446,15 +445,6 @@ namespace UnityEngine
                     Scenes.Remove(scene);
                 }
             }
-            while (PendingDestroy.Count > 0)
-            {
-                Object[] batch = PendingDestroy.ToArray();
-                PendingDestroy.Clear();
-                foreach (Object o in batch)
-                {
-                    DestroyNow(o);
-                }
-            }
             Sweep();
         }
 
@@ -593,7 +583,6 @@ namespace UnityEngine
             Colliders.Clear();
             Coroutines.Clear();
             Invokes.Clear();
-            PendingDestroy.Clear();
             Scenes.Clear();
             SceneLoads.Clear();
             SceneBuilders.Clear();

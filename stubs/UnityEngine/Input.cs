@@ -15,8 +15,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_Pressed = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        public static bool GetKey(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
 
         // No stick or keys drive an axis here, so the two default axes rest at 0.

@@ -50,15 +50,5 @@ namespace UnityEngine
         {
             EngineCore.CancelInvokes(this, null);
         }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineCore.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineCore.Invokes.Exists(i => ReferenceEquals(i.target, this) && i.name == methodName);
-        }
     }
 }

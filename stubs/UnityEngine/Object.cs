@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine: UnityEngine.Object (names, Unity-null, Instantiate, Destroy, DontDestroyOnLoad).
+// Plain stand-in for the Unity engine: UnityEngine.Object (names, Unity-null, Instantiate, DontDestroyOnLoad).
 using System;
 
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         internal int m_InstanceID;
         internal bool m_Destroyed;
-        internal bool m_DestroyQueued;
         private string m_Name = "";
 
         public Object()
@@ -16,22 +15,6 @@ namespace UnityEngine
         }
 
         public virtual string name { get => m_Name; set => m_Name = value; }
-
-        public static void Destroy(Object obj)
-        {
-            if (obj == null || obj.m_DestroyQueued)
-            {
-                return;
-            }
-            GameObject owner = obj as GameObject ?? (obj as Component)?.m_GameObject;
-            if (!(owner is null) && owner.Root.m_Scene == null && !owner.Root.m_Building)
-            {
-                Debug.LogError("Destroying assets is not permitted to avoid data loss: " + obj.name);
-                return;
-            }
-            obj.m_DestroyQueued = true;
-            EngineCore.PendingDestroy.Add(obj);
-        }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -64,8 +47,6 @@ namespace UnityEngine
         {
             return (T)ObjectCloner.Clone(original, parent);
         }
-
-        public static Object Instantiate(Object original) => ObjectCloner.Clone(original, null);
 
         public static Object FindObjectOfType(Type type)
         {

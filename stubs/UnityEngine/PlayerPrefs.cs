@@ -45,23 +45,6 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Values[key] = value ?? "";
-        }
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
         public static void Save()
         {
             StringBuilder sb = new StringBuilder();

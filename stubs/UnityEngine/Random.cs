@@ -14,7 +14,6 @@ namespace UnityEngine
         // Max excluded; a range with max <= min gives min.
         public static int Range(int min, int max) => max <= min ? min : s_Rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)s_Rng.NextDouble() * (max - min);
-        public static float value => (float)s_Rng.NextDouble();
 
         public static Vector3 insideUnitSphere
         {

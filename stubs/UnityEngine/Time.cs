@@ -15,10 +15,8 @@ namespace UnityEngine
         public static float deltaTime => s_InFixedStep ? fixedDeltaTime : s_DeltaTime;
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         public static float time => (float)s_Time;
-        public static float unscaledTime => (float)s_UnscaledTime;
         public static float realtimeSinceStartup => (float)s_UnscaledTime;
         public static float fixedDeltaTime => 1f / 30f;
-        public static int frameCount => s_FrameCount;
 
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = value < 0f ? 0f : value; }
 

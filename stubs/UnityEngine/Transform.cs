@@ -46,11 +46,6 @@ namespace UnityEngine
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (ReferenceEquals(parent, m_Parent))
