@@ -64,14 +64,17 @@ public static partial class ExampleGame
     }
 
     /// <summary>
-    /// One command; false for quit. Paths with spaces go in double quotes.
+    /// One command; false for quit. Paths with spaces go in double quotes; a part NAME#N of a path is the
+    /// N-th active child of that name, counted from 0 (clones share a name).
     ///   wait SECONDS              run the game for that long
-    ///   send PATH METHOD [ARG]    a tap on the button at PATH wired to METHOD (on it or its nearest parent
-    ///                             that has one; not when the button is disabled); a UIData parameter gets
-    ///                             the button's UIData, with kNumber = ARG if given
+    ///   send PATH METHOD          a tap on the button at PATH wired to the public METHOD (on it or its nearest
+    ///                             parent that has one; not when the button is disabled): a toggle there
+    ///                             changes first; a UIData parameter gets the button's UIData
+    ///   type PATH TEXT            the on-screen keyboard's text into the UIInput at PATH
     ///   touch PATH down|up [X Y]  a finger down (at screen X Y) or up on the object at PATH
     ///   key NAME                  press and release a key (a KeyCode name)
-    ///   show [PATH]               the active objects under PATH, or under every root, with label texts
+    ///   show [PATH]               the active objects under PATH, or under every root, with what their
+    ///                             enabled labels and sprites show and the clips their sources play
     ///   quit
     /// </summary>
     public static bool Execute(string _line, TextWriter _output)
@@ -89,8 +92,14 @@ public static partial class ExampleGame
                     EngineHost.Run(float.Parse(args[1], CultureInfo.InvariantCulture));
                     break;
                 case "send":
-                    Send(args[1], args[2], args.Count > 3 ? args[3] : null, _output);
+                    Send(args[1], args[2], _output);
                     EngineHost.Frame();
+                    break;
+                case "type":
+                    foreach (UIInput input in Target(args[1], _output)?.GetComponents<UIInput>() ?? new UIInput[0])
+                    {
+                        input.value = args[2];
+                    }
                     break;
                 case "touch":
                     Touch(args, _output);
@@ -112,7 +121,7 @@ public static partial class ExampleGame
             }
         }
         // A missing argument (ArgumentOutOfRangeException) or one that does not parse.
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException || e is InvalidCastException)
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is OverflowException)
         {
             _output.WriteLine("bad command: " + _line + " (" + e.Message + ")");
         }
@@ -155,7 +164,24 @@ public static partial class ExampleGame
 
     static GameObject Target(string _path, TextWriter _output)
     {
-        GameObject target = GameObject.Find(_path);
+        string[] parts = _path.Split('/');
+        int first = Array.FindIndex(parts, p => p.Contains('#'));
+        GameObject target = GameObject.Find(first < 0 ? _path : string.Join("/", parts, 0, first));
+        for (int i = first; first > 0 && i < parts.Length && target != null; i++)
+        {
+            string[] name = parts[i].Split('#');
+            int skip = name.Length > 1 ? int.Parse(name[1], CultureInfo.InvariantCulture) : 0;
+            Transform parent = target.transform;
+            target = null;
+            for (int c = 0; c < parent.childCount && target == null; c++)
+            {
+                GameObject child = parent.GetChild(c).gameObject;
+                if (child.name == name[0] && child.activeSelf && skip-- == 0)
+                {
+                    target = child;
+                }
+            }
+        }
         if (target == null)
         {
             _output.WriteLine("no active object " + _path);
@@ -163,7 +189,7 @@ public static partial class ExampleGame
         return target;
     }
 
-    static void Send(string _path, string _method, string _arg, TextWriter _output)
+    static void Send(string _path, string _method, TextWriter _output)
     {
         GameObject target = Target(_path, _output);
         if (target == null)
@@ -176,6 +202,11 @@ public static partial class ExampleGame
         {
             _output.WriteLine("disabled button " + _path);
             return;
+        }
+        // NGUI's click reaches the object's toggle before the handler.
+        if (target.GetComponents<UIToggle>().Length > 0)
+        {
+            target.SendMessage("OnClick");
         }
         for (Transform t = target.transform; t != null; t = t.parent)
         {
@@ -191,7 +222,7 @@ public static partial class ExampleGame
             }
             else
             {
-                t.gameObject.SendMessage(_method, Argument(ps[0].ParameterType, target, _arg));
+                t.gameObject.SendMessage(_method, ps[0].ParameterType == typeof(UIData) ? target.GetComponent<UIData>() : target);
             }
             return;
         }
@@ -202,7 +233,7 @@ public static partial class ExampleGame
     {
         foreach (MonoBehaviour mb in _go.GetComponents<MonoBehaviour>())
         {
-            foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (m.Name == _method && m.GetParameters().Length <= 1)
                 {
@@ -211,32 +242,6 @@ public static partial class ExampleGame
             }
         }
         return null;
-    }
-
-    static object Argument(Type _type, GameObject _target, string _arg)
-    {
-        if (_type == typeof(UIData))
-        {
-            UIData data = _target.GetComponent<UIData>();
-            if (data == null)
-            {
-                data = _target.AddComponent<UIData>();
-            }
-            if (_arg != null)
-            {
-                data.kNumber = int.Parse(_arg, CultureInfo.InvariantCulture);
-            }
-            return data;
-        }
-        if (_type == typeof(GameObject))
-        {
-            return _target;
-        }
-        if (_type == typeof(string))
-        {
-            return _arg;
-        }
-        return Convert.ChangeType(_arg, _type, CultureInfo.InvariantCulture);
     }
 
     static void Touch(List<string> _args, TextWriter _output)
@@ -282,9 +287,14 @@ public static partial class ExampleGame
         {
             return;
         }
-        // GetComponents, not GetComponent: a placeholder would gain a label from the question.
+        // GetComponents, not GetComponent: a placeholder would gain a widget from the question.
         UILabel[] labels = _t.GetComponents<UILabel>();
-        _output.WriteLine(new string(' ', _depth * 2) + _t.name + (labels.Length > 0 ? ": \"" + labels[0].text + "\"" : ""));
+        UISprite[] sprites = _t.GetComponents<UISprite>();
+        AudioSource[] sources = _t.GetComponents<AudioSource>();
+        _output.WriteLine(new string(' ', _depth * 2) + _t.name
+            + (labels.Length > 0 && labels[0].enabled ? ": \"" + labels[0].text + "\"" : "")
+            + (sprites.Length > 0 && sprites[0].enabled ? " [" + sprites[0].spriteName + "]" : "")
+            + (sources.Length > 0 && sources[0].isPlaying ? " playing " + sources[0].clip?.name : ""));
         for (int i = 0; i < _t.childCount; i++)
         {
             Show(_t.GetChild(i), _depth + 1, _output);

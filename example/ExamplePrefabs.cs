@@ -90,6 +90,7 @@ public static partial class ExampleGame
         bool truck = _name.Contains("Truck");
         bool large = container || truck || _name.StartsWith("Bus");
         Box(car, new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, large ? 8f : 4.5f));
+        Part<Renderer>(car, "Model", Vector3.zero);
         Vehicle vehicle = car.AddComponent<Vehicle>();
         vehicle.kHornType = container ? Vehicle.Horn.Container : truck ? Vehicle.Horn.Truck : Vehicle.Horn.Car;
         return car;
@@ -186,8 +187,9 @@ public static partial class ExampleGame
 
     /// <summary>
     /// A railway south of the town, bent at its east end and starting over at its west end, with a
-    /// train of three 6-long cars on it. The cars are children of the train's kinematic body, so a
-    /// hit on any of them reaches the Train.
+    /// train of three 6-long cars on it. The cars stand beside the train's root, which Train moves
+    /// onto the middle car after placing them; the root's kinematic body and box, over the three
+    /// cars on the straight, take the hits.
     /// </summary>
     static void BuildTrain(GameObject _map)
     {
@@ -197,10 +199,11 @@ public static partial class ExampleGame
 
         Train train = Part<Train>(_map, "Train", Vector3.zero);
         train.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        Box(train.gameObject, new Vector3(0f, 1.5f, 0f), new Vector3(18f, 3f, 3f));
         train.kCurTrack = rail;
         for (int i = 0; i < 3; i++)
         {
-            GameObject car = Part(train.gameObject, "Car" + i, Vector3.zero);
+            GameObject car = Part(_map, "TrainCar" + i, Vector3.zero);
             Box(car, new Vector3(0f, 1.5f, 0f), new Vector3(3f, 3f, 6f));
             train.kTrailerList.Add(car.transform);
         }

@@ -48,6 +48,12 @@ public static partial class ExampleGame
         {
             Node(stageSelect, "Scroll View/Grid/Page" + i).transform.localPosition = new Vector3(1000 * i, 0, 0);
         }
+        // The mode toggles carry their mode (LocalInfo.recentMode) as their inspector sets it.
+        string[] modes = { "NormalToggle", "AccidentFreeToggle", "CrazyToggle" };
+        for (int i = 0; i < modes.Length; i++)
+        {
+            Node<UIData>(stageSelect, "ModeGrid/" + modes[i]).kNumber = i;
+        }
         GameObject courseSelect = Panel<UICourseSelect>(ui, "CourseSelect").gameObject;
         // The mode names are fixed texts, relabelled through UILanguage.
         Marked(courseSelect, "Normal/Label", 90200004);

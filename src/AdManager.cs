@@ -293,9 +293,6 @@ public class AdManager : SequenceController
 
     void OnApplicationQuit()
     {
-        // Save the live values.
-        LocalInfo.rewardTimer = kVideoRewardTimer;
-        LocalInfo.freeTimer = kFreeRewardTimer;
     }
 }
 public class AdColon : MonoBehaviour 

@@ -24,15 +24,12 @@ public class BusController : MonoBehaviour
 
     private const float COAST_DECEL = 1f;          // speed lost per second with no pedal
     private const float TURN_RATE = 2f;            // yaw degrees per second = angle * DRIVE_ANGLE * ratio * TURN_RATE
-    private const float WARNING_RATIO = 0.9f;
-    private const float WARNING_INTERVAL = 5f;
     private const float STOP_SPEED = 0.05f;        // below this the bus counts as standing
 
     private DT_BusData_Info mBusInfo;
     private BusModel mModel;
     private float mSpeed = 0f;
     private bool mIsBrakeHold = false;
-    private float mLastWarningTime = float.NegativeInfinity;
     private int mPassengerCount = 0;
     private int mLastStayIndex = -1;
 
@@ -53,7 +50,7 @@ public class BusController : MonoBehaviour
 
         UIPad pad = StageUIRoot.Instance.kUIPad;
         bool accel = pad.IsAccel() && !kIsDoorOpen;
-        bool brake = pad.IsBreak() && !kIsDoorOpen;
+        bool brake = pad.IsBreak();
         SpeedUpdate(accel, brake, Time.deltaTime);
 
         // Positive angle turns left (negative yaw); the turn scales with the signed speed ratio.
@@ -65,18 +62,21 @@ public class BusController : MonoBehaviour
         float ratio = Mathf.Abs(mSpeed) / mBusInfo.MaxSpeed;
         pad.SpeedUpdate(Mathf.Abs(mSpeed), mBusInfo.MaxSpeed);
         SoundManager.Instance.EngineLevel(ratio);
-        if (ratio > WARNING_RATIO && play.kCurrentMode != CommonEnum.ModeType.Crazy && Time.time - mLastWarningTime >= WARNING_INTERVAL)
-        {
-            mLastWarningTime = Time.time;
-            pad.SpeedWarning();
-        }
 
         bool brakeLight = brake || Mathf.Abs(mSpeed) < STOP_SPEED;
         mModel.kBreakLight.SetActive(brakeLight != mModel.kIsBreakReverse);
 
-        bool parked = kBusInEdgeCount == 4 && Mathf.Abs(mSpeed) < STOP_SPEED && !kIsDoorOpen &&
+        pad.DoorOpenButton(IsParked());
+    }
+
+    /// <summary>
+    /// Standing wholly in the target stop with the door shut.
+    /// </summary>
+    public bool IsParked()
+    {
+        PlayManager play = PlayManager.Instance;
+        return kBusInEdgeCount == 4 && Mathf.Abs(mSpeed) < STOP_SPEED && !kIsDoorOpen &&
             play.kStayBusStopIndex == play.kNextBusStopIndex;
-        pad.DoorOpenButton(parked);
     }
 
     /// <summary>

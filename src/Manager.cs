@@ -28,7 +28,7 @@ public class Manager : MonoBehaviour
     /// <summary>
     /// RuleInfo.Load appends to a static list, so it runs once per process.
     /// </summary>
-    static bool sIsRuleLoaded = false;
+    static bool mIsRuleLoaded = false;
 
     bool mIsMoving = false;
 
@@ -43,10 +43,10 @@ public class Manager : MonoBehaviour
         kIsLoadedStage = StageUIRoot.Instance != null;
         kIsLoadedLobby = false;
 
-        if (!sIsRuleLoaded)
+        if (!mIsRuleLoaded)
         {
             RuleInfo.Load();
-            sIsRuleLoaded = true;
+            mIsRuleLoaded = true;
         }
     }
 

@@ -187,6 +187,10 @@ public class PlayManager : MonoBehaviour
         {
             BoardingUpdate();
         }
+        else if (mBus.IsParked() && NobodyToServe())
+        {
+            DoorClose();
+        }
     }
 
     /// <summary>
@@ -226,7 +230,8 @@ public class PlayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Funnel for every hit. Crazy mode has no penalty; otherwise a star is lost (down to 0).
+    /// Funnel for every hit. Crazy mode has no penalty; otherwise a star is lost (down to 0), and in
+    /// Accident Free the crash ends the mission as failed.
     /// </summary>
     public void Crash()
     {
@@ -251,18 +256,20 @@ public class PlayManager : MonoBehaviour
             state.StarUpdate(kMissionStar);
             state.FillStar(StarRatio());
         }
+        if (kCurrentMode == CommonEnum.ModeType.AccidentFree)
+        {
+            Finish(false);
+        }
     }
 
     /// <summary>
-    /// Door button: only when parked with all four corners in the target stop. Riders for this
-    /// stop (every rider at the last stop) get off and pay; the waiting riders then board one by
-    /// one in BoardingUpdate.
+    /// Door button: only when parked, standing with all four corners in the target stop. Riders
+    /// for this stop (every rider at the last stop) get off and pay; the waiting riders then board
+    /// one by one in BoardingUpdate.
     /// </summary>
     public void BusOpenDoor()
     {
-        if (!kIsPlay || mBus.kIsDoorOpen)
-            return;
-        if (kStayBusStopIndex != kNextBusStopIndex || mBus.kBusInEdgeCount != 4)
+        if (!kIsPlay || !mBus.IsParked())
             return;
 
         mBus.kIsDoorOpen = true;
@@ -326,6 +333,21 @@ public class PlayManager : MonoBehaviour
         }
 
         DoorClose();
+    }
+
+    /// <summary>
+    /// Nobody is to get off at the target stop (anyone aboard at the last) and nobody waits there:
+    /// standing parked in it serves it.
+    /// </summary>
+    private bool NobodyToServe()
+    {
+        bool lastStop = kNextBusStopIndex == BusStop.kRegistList.Count - 1;
+        foreach (Rider rider in mRiderList)
+        {
+            if (rider.kTo == kNextBusStopIndex || lastStop)
+                return false;
+        }
+        return GetonPassengerList().Count == 0;
     }
 
     private void DoorClose()
@@ -399,8 +421,6 @@ public class PlayManager : MonoBehaviour
         if (!_clear)
         {
             PlayerPrefs.Save();
-            // Successed() hides "Failed"; Failed() does not show it again.
-            result.transform.Find("Failed").gameObject.SetActive(true);
             result.Failed();
             return;
         }

@@ -25,10 +25,7 @@ public class StageCamera : MonoBehaviour
     {
         Instance = this;
         kCamera = GetComponent<Camera>();
-        if (gameObject.tag != "MainCamera")
-        {
-            gameObject.tag = "MainCamera";
-        }
+        gameObject.tag = "MainCamera";
         ViewTypeUpdate();
     }
 

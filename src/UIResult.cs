@@ -525,6 +525,7 @@ public class UIResult : UIBase
 		SoundManager.Instance.PlayEffect("Failed");
 		
 		mSuccessed.gameObject.SetActive(false);
+		mFailed.gameObject.SetActive(true);
 		StartCoroutine(ResultFailTween());
 	}
 	

@@ -1,4 +1,5 @@
-// Test-only view of the Android stand-in: what the device would have shown; it has no counterpart in the plug-in.
+// Test-only view of the Android stand-in: what the device would have shown, each also a line on the console; it has
+// no counterpart in the plug-in.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,6 +26,7 @@ namespace SA.Android
         internal static void Show(string _screen)
         {
             sShown.Add(_screen);
+            Debug.Log("Google: " + _screen + " shown.");
         }
     }
 }

@@ -3,20 +3,11 @@ using System;
 using SA.Android.App;
 using SA.Android.Content;
 using SA.Android.GMS.Auth;
-using UnityEngine;
 
 namespace SA.Android.GMS.Games
 {
     public static class AN_Games
     {
-        private static AN_GamesClient sGamesClient = new AN_GamesClient();
-
-        static AN_Games()
-        {
-            // A reset starts the device over: pop-up settings are forgotten.
-            EngineHost.ResetDone += () => sGamesClient = new AN_GamesClient();
-        }
-
         public static AN_LeaderboardsClient GetLeaderboardsClient()
         {
             return new AN_LeaderboardsClient();
@@ -24,7 +15,7 @@ namespace SA.Android.GMS.Games
 
         public static AN_GamesClient GetGamesClient()
         {
-            return sGamesClient;
+            return new AN_GamesClient();
         }
     }
 
@@ -59,26 +50,21 @@ namespace SA.Android.GMS.Games
     }
 
     /// <summary>
-    /// Keeps where the games pop-ups show; nothing is drawn here.
+    /// Where the games pop-ups show; nothing is drawn here.
     /// </summary>
     public class AN_GamesClient
     {
-        private AN_MainActivity mViewForPopups;
-        private int mGravityForPopups;
-
         /// <summary>
         /// With a view for its pop-ups, the games service greets a signed-in player with its welcome pop-up.
         /// </summary>
         public void SetViewForPopups(AN_MainActivity view)
         {
-            mViewForPopups = view;
             if (view != null && AN_GoogleSignIn.GetLastSignedInAccount() != null)
                 AndroidStandIn.Show("Welcome");
         }
 
         public void SetGravityForPopups(int gravity)
         {
-            mGravityForPopups = gravity;
         }
     }
 

@@ -24,7 +24,7 @@ namespace SA.Android.GMS.Auth
 
         public static AN_GoogleSignInClient GetClient(AN_GoogleSignInOptions options)
         {
-            return new AN_GoogleSignInClient(options);
+            return new AN_GoogleSignInClient();
         }
 
         internal static void SignedIn(AN_GoogleSignInAccount account)
@@ -33,66 +33,40 @@ namespace SA.Android.GMS.Auth
         }
     }
 
+    /// <summary>
+    /// What the sign-in asks for; the local stand-in account answers the same whatever is asked.
+    /// </summary>
     public class AN_GoogleSignInOptions
     {
         public const int DEFAULT_GAMES_SIGN_IN = 1;
 
-        private readonly int mSignInType;
-        private readonly bool mRequestId;
-        private readonly bool mRequestEmail;
-        private readonly bool mRequestProfile;
-
-        private AN_GoogleSignInOptions(int signInType, bool requestId, bool requestEmail, bool requestProfile)
-        {
-            mSignInType = signInType;
-            mRequestId = requestId;
-            mRequestEmail = requestEmail;
-            mRequestProfile = requestProfile;
-        }
-
         public class Builder
         {
-            private readonly int mSignInType;
-            private bool mRequestId;
-            private bool mRequestEmail;
-            private bool mRequestProfile;
-
             public Builder(int signInType)
             {
-                mSignInType = signInType;
             }
 
             public void RequestId()
             {
-                mRequestId = true;
             }
 
             public void RequestEmail()
             {
-                mRequestEmail = true;
             }
 
             public void RequestProfile()
             {
-                mRequestProfile = true;
             }
 
             public AN_GoogleSignInOptions Build()
             {
-                return new AN_GoogleSignInOptions(mSignInType, mRequestId, mRequestEmail, mRequestProfile);
+                return new AN_GoogleSignInOptions();
             }
         }
     }
 
     public class AN_GoogleSignInClient
     {
-        private readonly AN_GoogleSignInOptions mOptions;
-
-        internal AN_GoogleSignInClient(AN_GoogleSignInOptions options)
-        {
-            mOptions = options;
-        }
-
         /// <summary>
         /// Shows the sign-in sheet and succeeds at once for the local stand-in account, which then is the last
         /// signed-in account.

@@ -5,7 +5,6 @@ namespace GoogleMobileAds.Api
 {
     public class BannerView
     {
-        private readonly string mAdUnitId;
         private readonly AdSize mSize;
         private readonly AdPosition mPosition;
 
@@ -13,7 +12,6 @@ namespace GoogleMobileAds.Api
 
         public BannerView(string adUnitId, AdSize size, AdPosition position)
         {
-            mAdUnitId = adUnitId;
             mSize = size;
             mPosition = position;
         }

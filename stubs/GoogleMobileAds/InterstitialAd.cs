@@ -6,7 +6,6 @@ namespace GoogleMobileAds.Api
 {
     public class InterstitialAd
     {
-        private readonly string mAdUnitId;
         private bool mIsLoaded;
         private bool mIsDestroyed;
 
@@ -15,7 +14,7 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId)
         {
-            mAdUnitId = adUnitId;
+            // The unit id names the ad on the ads service; there is no service to ask here.
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 // Plain stand-in for the NGUI interface library's UIToggle: keeps its value; turning a toggle on turns off every
-// enabled toggle that shares its nonzero group.
+// enabled toggle that shares its nonzero group; a click flips it, but one that is on in a group stays on.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,6 +31,11 @@ public class UIToggle : MonoBehaviour
                 }
             }
         }
+    }
+
+    private void OnClick()
+    {
+        value = !mValue || group != 0;
     }
 
     private void OnEnable()

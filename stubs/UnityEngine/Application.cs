@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine: Application, Screen and the platform enums.
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -26,7 +27,15 @@ namespace UnityEngine
     {
         public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        // The machine's language; any other than these four reads as English.
+        public static SystemLanguage systemLanguage => CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+        {
+            "ja" => SystemLanguage.Japanese,
+            "ko" => SystemLanguage.Korean,
+            "es" => SystemLanguage.Spanish,
+            "zh" => SystemLanguage.Chinese,
+            _ => SystemLanguage.English,
+        };
         public static string version => "1.0";
 
         // The folder named by GAME_DATA_DIR, else ./save.

@@ -19,18 +19,8 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public class AsyncOperation : YieldInstruction
     {
-        internal AsyncOperation(bool done)
-        {
-            isDone = done;
-        }
-
-        public bool isDone { get; private set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -50,12 +40,10 @@ namespace UnityEngine
             m_Stack.Push(routine);
         }
 
-        internal bool WaitsForEndOfFrame => m_Wait is WaitForEndOfFrame;
-
         // Whether the coroutine-phase resume condition holds now.
         internal bool IsReady()
         {
-            if (m_Done || m_Wait is WaitForEndOfFrame || Time.s_FrameCount < m_ReadyFrame)
+            if (m_Done || Time.s_FrameCount < m_ReadyFrame)
             {
                 return false;
             }

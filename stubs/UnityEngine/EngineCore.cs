@@ -222,7 +222,7 @@ namespace UnityEngine
             }
         }
 
-        private static void RunCoroutines(bool endOfFrame)
+        private static void RunCoroutines()
         {
             foreach (Coroutine co in Coroutines.ToArray())
             {
@@ -230,7 +230,7 @@ namespace UnityEngine
                 {
                     co.m_Done = true;
                 }
-                if (endOfFrame ? co.WaitsForEndOfFrame && !co.m_Done : co.IsReady())
+                if (co.IsReady())
                 {
                     co.Step();
                 }
@@ -303,10 +303,9 @@ namespace UnityEngine
             }
             RunStarts();
             RunMessage("Update");
-            RunCoroutines(false);
+            RunCoroutines();
             RunInvokes();
             RunMessage("LateUpdate");
-            RunCoroutines(true);
             ProcessDestroys();
         }
 
@@ -409,7 +408,7 @@ namespace UnityEngine
                 return null;
             }
             scene.unloading = true;
-            return new AsyncOperation(true);
+            return new AsyncOperation();
         }
 
         // Roots of loaded scenes (and of DontDestroyOnLoad), in creation order.

@@ -177,12 +177,10 @@ namespace UnityEngine
     public static class Gizmos
     {
         public static Color color = Color.white;
-        internal static int s_SpheresDrawn;
 
-        // Nothing is drawn; the call is counted.
         public static void DrawSphere(Vector3 center, float radius)
         {
-            s_SpheresDrawn++;
+            // There is no screen: nothing is drawn.
         }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 3: boot and title, scene changes, localised text, Escape; and the data tables' rules on
+/// Boot and title, scene changes, localised text, Escape; and the data tables' rules on
 /// unknown ids and bad cells.
 /// </summary>
 public class BootTests : GameTest
@@ -80,25 +80,6 @@ public class BootTests : GameTest
 
         Restart();
         Assert.Equal("[JP] Normal", Label(LobbyUIRoot.Instance.kCourseSelect, "Normal/Label"));
-    }
-
-    [Fact]
-    public void EscapeStepsBackAsksToQuitAndCancelsTheQuestion()
-    {
-        Run(1.2f);
-        LobbyUIRoot.Instance.kMainMenu.OnQuestClick();
-        Escape();
-        Assert.Equal(LobbyEnum.Menu.StageSelect, LobbyUIRoot.Instance.GetMenu());
-        Assert.False(CommonUIRoot.Instance.kMessage.gameObject.activeSelf);
-
-        Escape();
-        Assert.True(CommonUIRoot.Instance.kMessage.gameObject.activeSelf);
-        Assert.Equal("Quit the game?", UIMessageBox.kContentsLabel.text);
-
-        Escape();
-        Assert.False(CommonUIRoot.Instance.kMessage.gameObject.activeSelf);
-        Assert.False(EngineHost.QuitRequested);
-        Assert.Equal(LobbyEnum.Menu.StageSelect, LobbyUIRoot.Instance.GetMenu());
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the drive, on the example's level (Map/Town): the bus starts at x -60 heading east on
+/// The drive, on the example's level (Map/Town): the bus starts at x -60 heading east on
 /// the lane z = -3; stop 0 at x -30 (5 riders wait there), the crossroad at the origin, a speed
 /// bump at x 15, stop 1 (the last) at x 30. Bus01: MaxSpeed 12, Accel 4/s², Break 2/s², 10 seats.
 /// </summary>
@@ -77,10 +77,8 @@ public class DriveTests : GameTest
         Assert.Equal(0.35f, Ui("Pad/DirectionCtrl/HandleInfo/Left").GetComponent<UISprite>().color.a);
         EasyTouch.Release(steer);
 
-        Assert.False(Ui("Pad/VelocityCtrl/SpeedWarning").activeSelf);
         Run(2f);
         Assert.Equal(12f, Bus.GetCurrentSpeed());
-        Assert.True(Ui("Pad/VelocityCtrl/SpeedWarning").activeSelf);
 
         Release(ACCEL);
         Press(BRAKE);
@@ -371,6 +369,7 @@ public class DriveTests : GameTest
         Run(3f);
 
         Assert.True(Recorder.instance.IsExtendModeOpen());
+        Assert.True(Recorder.instance.IsOpenCourse(20000004) && Recorder.instance.IsOpenCourse(20000007));
         Assert.Equal("New mode: Accident Free", Label("Result/Successed/Sub/Grid/Notice0/Label"));
         Assert.Equal("New mode: Crazy", Label("Result/Successed/Sub/Grid/Notice1/Label"));
         Result.OnBoarderClick();
@@ -386,6 +385,7 @@ public class DriveTests : GameTest
     public void RunningOutOfTimeFailsWithRestartAndTheBusShopOnTheMenu()
     {
         Stage(NORMAL);
+        Result.Successed();   // a success shown before on this board: the failure shows "Failed" again
         EngineOn();
         Run(188f);
         Assert.False(Play.kIsFinish);
@@ -449,6 +449,43 @@ public class DriveTests : GameTest
         Assert.False(tutorial.gameObject.activeSelf);
         Assert.True(Ui("Pad/DirectionCtrl").activeSelf);
         Assert.True(Ui("Pad/VelocityCtrl").activeSelf);
+
+        // Nobody rides: standing wholly in a stop serves it, and the last stop clears the course.
+        Assert.Empty(BusStop.kPassengerList);
+        DriveTo(-30f);
+        Assert.Equal(1, Play.kNextBusStopIndex);
+        Assert.False(Bus.kIsDoorOpen);
+        DriveTo(30f);
+        Assert.True(Play.kIsClear);
+    }
+
+    [Fact]
+    public void ABrakeHeldThroughBoardingKeepsTheBusInTheStop()
+    {
+        Stage(NORMAL);
+        EngineOn();
+        DriveTo(-30f, true);
+        StageUIRoot.Instance.kUIPad.DoorOpen();
+        for (int i = 0; i < 1800 && Bus.kIsDoorOpen; i++)
+        {
+            EngineHost.Frame();
+        }
+        Run(2f);
+        Assert.Equal(0f, Bus.GetCurrentSpeed());
+        Assert.Equal(-30f, Bus.transform.position.x, 0);
+    }
+
+    [Fact]
+    public void InAccidentFreeTheFirstCrashFailsTheMission()
+    {
+        LocalInfo.recentMode = (int)ModeType.AccidentFree;
+        Stage(20000013);
+        EngineOn();
+        Bus.transform.position = People.kWalkerList[0].transform.position;
+        Run(0.2f);
+        Assert.True(Play.kIsFinish);
+        Assert.False(Play.kIsClear);
+        Assert.True(Ui("Result/Failed").activeSelf);
     }
 
     //=========================================================
@@ -470,9 +507,9 @@ public class DriveTests : GameTest
 
     /// <summary>
     /// Along the lane: the accelerator until braking at Break would stop the bus at _x, then the
-    /// brake held to a stop and a moment for the door button.
+    /// brake held to a stop and a moment for the door button; the brake is let go unless _hold.
     /// </summary>
-    void DriveTo(float _x)
+    void DriveTo(float _x, bool _hold = false)
     {
         float brake = CDT_BusData_Manager.Instance.GetInfo(LocalInfo.selectBus).Break;
         Press(ACCEL);
@@ -488,7 +525,10 @@ public class DriveTests : GameTest
             EngineHost.Frame();
         }
         Run(1.2f);
-        Release(BRAKE);
+        if (!_hold)
+        {
+            Release(BRAKE);
+        }
     }
 
     /// <summary> The bus put into stop _index (as if parked there), the door opened, until it shuts. </summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -16,6 +17,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", mDataDir);
+        // The tests read the English texts, which a new player gets on a machine in no listed language.
+        CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture;
         Console.SetError(Errors);
         ExampleGame.Boot();
     }
@@ -35,6 +38,14 @@ public abstract class GameTest : IDisposable
     {
         EngineHost.Quit();
         ExampleGame.Boot();
+    }
+
+    /// <summary> A tap as the start sends it (ExampleGame.Execute); it must reach its handler. </summary>
+    protected static void Tap(string _path, string _method)
+    {
+        StringWriter output = new StringWriter();
+        ExampleGame.Execute("send \"" + _path + "\" " + _method, output);
+        Assert.Equal("", output.ToString());
     }
 
     /// <summary> Runs the game for that many seconds and checks that nothing threw meanwhile. </summary>

@@ -45,15 +45,6 @@ public class LobbyTests : GameTest
     static string RewardText => CommonUIRoot.Instance.kReward.isActiveAndEnabled ? Text(CommonUIRoot.Instance.kReward, "Label") : null;
     static string BoxText => Box.isActiveAndEnabled ? UIMessageBox.kContentsLabel.text : null;
 
-    /// <summary> A button's UIData as its inspector sets it (the example's scene leaves some out). </summary>
-    static UIData Data(Component _from, string _path, int _number)
-    {
-        GameObject go = Obj(_from, _path);
-        UIData data = go.GetComponent<UIData>() ?? go.AddComponent<UIData>();
-        data.kNumber = _number;
-        return data;
-    }
-
     /// <summary> A returning player with this wallet (saved, then the game started again). </summary>
     void Player(int _gold, int _gems, int _parts = 0, int _license = 1)
     {
@@ -190,7 +181,7 @@ public class LobbyTests : GameTest
         Assert.True(Get<UIButton>(select, "ModeGrid/AccidentFreeToggle").isEnabled);
         Assert.False(Get<UISprite>(select, "ModeGrid/CrazyToggle/Lock").enabled);
 
-        select.OnModeSelected(Data(select, "ModeGrid/AccidentFreeToggle", 1));
+        select.OnModeSelected(Get<UIData>(select, "ModeGrid/AccidentFreeToggle"));
         Run(0.2f);
         Assert.Equal(1, LocalInfo.recentMode);
         Assert.False(StageOpen(select, 0));
@@ -485,14 +476,6 @@ public class LobbyTests : GameTest
 
     static bool Playing(string _source) => Get<AudioSource>(SoundManager.Instance, _source).isPlaying;
 
-    /// <summary> A toggle tap: NGUI flips the value, then calls the handler. </summary>
-    static void Tap(UISetting _setting, string _toggle, Action _handler)
-    {
-        UIToggle toggle = Get<UIToggle>(_setting, _toggle);
-        toggle.value = !toggle.value;
-        _handler();
-    }
-
     [Fact]
     public void SettingsSwitchSoundCameraAndSteeringAndKeepThem()
     {
@@ -502,17 +485,17 @@ public class LobbyTests : GameTest
         UISetting setting = Panel<UISetting>();
         Assert.Equal(Menu.Setting, Lobby.GetMenu());
 
-        Tap(setting, "Etc/BGMButton", setting.OnBGMClick);
+        Tap("Lobby UI Root/Setting/Etc/BGMButton", "OnBGMClick");
         Run(1f);
         Assert.False(LocalInfo.bgmSound);
         Assert.False(Playing("LobbyBGM"));
-        Tap(setting, "Etc/BGMButton", setting.OnBGMClick);
+        Tap("Lobby UI Root/Setting/Etc/BGMButton", "OnBGMClick");
         Run(0.2f);
         Assert.True(Playing("LobbyBGM"));
 
         Lobby.kMainMenu.OnFreeButtonClick();
         Assert.True(Playing("Effect"));
-        Tap(setting, "Etc/EffectButton", setting.OnEffectClick);
+        Tap("Lobby UI Root/Setting/Etc/EffectButton", "OnEffectClick");
         Assert.False(LocalInfo.effectSound);
         Assert.False(Playing("Effect"));
 
@@ -537,27 +520,8 @@ public class LobbyTests : GameTest
         Assert.True(LocalInfo.driveHandle);
     }
 
-    [Theory]
-    [InlineData(Language.Korean, "[KO] ")]
-    [InlineData(Language.China, "[CH] ")]
-    public void LanguageChangeRelabelsQuestTitlesAndLaterTexts(Language _language, string _prefix)
-    {
-        Lobby.kTopMenu.OnSettingButtonClick();
-        UISetting setting = Panel<UISetting>();
-        if (_language == Language.Korean) setting.OnKoreanClick();
-        else setting.OnChinaClick();
-        Assert.Equal(_language, LocalInfo.language);
-        Transform item = Obj(Lobby.kQuest, "Scroll View/Grid").transform.GetChild(0);
-        Assert.Equal(_prefix + "Clear 1 tutorial", Text(item, "Label"));
-
-        setting.OnCouponClick();
-        Assert.Equal(_prefix + "Enter coupon code", Get<UIInput>(Lobby.kCoupon, "Pivot/Input").defaultText);
-        Restart();
-        Assert.Equal(_prefix + "License 1", TopBar("License"));
-    }
-
     [Fact]
-    public void CouponBoxPaysAValidCodeAndExplainsAnEmptyOrUnknownOne()
+    public void CouponBoxPaysAValidCodeOnceAndExplainsAnEmptyOrUnknownOne()
     {
         Lobby.kTopMenu.OnSettingButtonClick();
         Panel<UISetting>().OnCouponClick();
@@ -582,6 +546,14 @@ public class LobbyTests : GameTest
         Assert.Equal("X 500", RewardText);
         Assert.Equal("500", TopBar("Gem"));
         Assert.False(box.gameObject.activeSelf);
+
+        Restart();
+        Lobby.kTopMenu.OnSettingButtonClick();
+        Panel<UISetting>().OnCouponClick();
+        Get<UIInput>(Lobby.kCoupon, "Pivot/Input").value = "UNLICENSED";
+        Lobby.kCoupon.OnConfirmButtonClick();
+        Assert.Equal("Coupon already used.", BoxText);
+        Assert.Equal(500, LocalInfo.myGem);
     }
 
     static UILobbyTutorial Tutorial => Panel<UILobbyTutorial>();

@@ -112,13 +112,8 @@ public class ServiceTests : GameTest
         return _music.clip.name;
     }
 
-    static void Setting(string _toggle, bool _on)
-    {
-        UISetting setting = Lobby.GetComponentInChildren<UISetting>(true);
-        setting.transform.Find("Etc/" + _toggle).GetComponent<UIToggle>().value = _on;
-        if (_toggle == "BGMButton") setting.OnBGMClick();
-        else setting.OnEffectClick();
-    }
+    /// <summary> A tap on the open settings' BGM or Effect switch. </summary>
+    static void Switch(string _sound) => Tap("Lobby UI Root/Setting/Etc/" + _sound + "Button", "On" + _sound + "Click");
 
     void Stage()
     {
@@ -137,20 +132,20 @@ public class ServiceTests : GameTest
         Assert.Equal(LOBBY_TRACKS[(at + 1) % 3], NextTrack(LobbyMusic));
 
         Lobby.kTopMenu.OnSettingButtonClick();
-        Setting("BGMButton", false);
+        Switch("BGM");
         Run(1.5f);
         Assert.False(LobbyMusic.isPlaying);
-        Setting("BGMButton", true);
+        Switch("BGM");
         Run(0.1f);
         Assert.True(LobbyMusic.isPlaying);
         // Off and on again while the music fades out: it plays on.
-        Setting("BGMButton", false);
+        Switch("BGM");
         Run(0.2f);
-        Setting("BGMButton", true);
+        Switch("BGM");
         Run(1f);
         Assert.True(LobbyMusic.isPlaying);
 
-        Setting("EffectButton", false);
+        Switch("Effect");
         Stage();
         Assert.Same(sound, SoundManager.Instance);
         Assert.True(StageMusic.isPlaying);
@@ -163,7 +158,8 @@ public class ServiceTests : GameTest
 
         StageUIRoot.Instance.kPuase.OnLobbyButtonClick();
         Run(3f);
-        Setting("EffectButton", true);
+        Lobby.kTopMenu.OnSettingButtonClick();
+        Switch("Effect");
         Stage();
         StageUIRoot.Instance.kUIPad.EngineOn();
         Run(0.1f);

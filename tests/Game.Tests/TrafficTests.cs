@@ -127,10 +127,12 @@ public class TrafficTests : GameTest
         Assert.Equal(10f, cars[0].position.x - head, 1);
         Assert.Equal(1.5f, Vector3.Distance(step, walker.transform.position), 1);
 
-        // The bus runs into the train's last car, then into the walker: both stand still while crashed.
-        Bus.position = cars[2].position;
-        Run(0.2f);
+        // The bus stands on the rail ahead of the train: one hit stops the train while the bus stays;
+        // then the bus runs into the walker, who stands still while crashed too.
+        Bus.position = cars[0].position + new Vector3(12f, 0f, 0f);
+        Run(4f);
         Assert.True(train.kIsCrash);
+        Assert.Equal(1, PlayManager.Instance.kCrashCount);
         head = cars[0].position.x;
         Bus.position = walker.transform.position;
         Run(0.2f);
@@ -146,6 +148,23 @@ public class TrafficTests : GameTest
         Assert.False(train.kIsCrash || walker.kIsCrash);
         Assert.True(cars[0].position.x > head);
         Assert.NotEqual(step, walker.transform.position);
+    }
+
+    [Fact]
+    public void CarsBeyondTheCullingDistanceFromTheCameraAreHiddenAndShownAgainWithin()
+    {
+        Stage();
+        Vehicle car = Car("Car 01");
+        Renderer model = car.GetComponentInChildren<Renderer>();
+        Bus.position = new Vector3(0f, 0f, 400f);
+        Run(1f);
+        Assert.False(model.enabled);
+
+        // Back at the start, the car just ahead on the eastbound road.
+        Bus.position = Town.RespawnSpot().position;
+        Place(car, "East", 2);
+        Run(0.5f);
+        Assert.True(model.enabled);
     }
 
     static List<GameObject> Arrows() => EngineHost.RootObjects().Where(o => o.GetComponent<NaviArrow>() != null).ToList();
