@@ -465,11 +465,7 @@ public class DriveTests : GameTest
         Stage(NORMAL);
         EngineOn();
         DriveTo(-30f, true);
-        StageUIRoot.Instance.kUIPad.DoorOpen();
-        for (int i = 0; i < 1800 && Bus.kIsDoorOpen; i++)
-        {
-            EngineHost.Frame();
-        }
+        Serve(0);
         Run(2f);
         Assert.Equal(0f, Bus.GetCurrentSpeed());
         Assert.Equal(-30f, Bus.transform.position.x, 0);
