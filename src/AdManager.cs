@@ -159,6 +159,7 @@ public class AdManager : SequenceController
             mIsInterstitialTrigger = false;
             if (Manager.kCurScene == CommonEnum.SceneType.Lobby)
                 SoundManager.Instance.PlayUpdate();
+            AfterAd();
             RequestInterstitialAD();
             mCurLeftInterstitialTime = 300.0f;
         }

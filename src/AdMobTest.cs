@@ -36,6 +36,7 @@ public class AdMobTest : SequenceController
 
 	private BannerView bannerView;
 	private InterstitialAd mInterstitialAd;
+	private Coroutine mInterstialAdRequestCor;
 
 	private RewardBasedVideoAd mRewardInterstitialAd;
 
@@ -79,6 +80,11 @@ public class AdMobTest : SequenceController
 
 		interstitial_id = android_interstitial_id;
 
+		// The ad of an earlier request is freed before a new one takes its place.
+		if (mInterstitialAd != null) {
+			mInterstitialAd.Destroy();
+		}
+
 		// Initialize an InterstitialAd.
 		mInterstitialAd = new InterstitialAd(interstitial_id);
 
@@ -89,11 +95,16 @@ public class AdMobTest : SequenceController
 		
 
 		mInterstitialAd.OnAdClosed += HandleOnInterstitialAdClosed;
+		mInterstitialAd.OnAdFailedToLoad += HandleInInterstiatialAdFailed;
 
 		// Load the interstitial with the request.
 		mInterstitialAd.LoadAd(request);
 
-		StartCoroutine(InterstialAdRequestUpdate());
+		// One wait at a time: an earlier request's wait ends here.
+		if (mInterstialAdRequestCor != null) {
+			StopCoroutine(mInterstialAdRequestCor);
+		}
+		mInterstialAdRequestCor = StartCoroutine(InterstialAdRequestUpdate());
 
 	}
 
@@ -110,19 +121,23 @@ public class AdMobTest : SequenceController
 	public void RequestRewardInterstitialAd()
 	{
 
+		// The ad is shared: its handlers are added on the first request only.
+		bool isFirstRequest = mRewardInterstitialAd == null;
 		mRewardInterstitialAd = RewardBasedVideoAd.Instance;
 
 		string interstitial_id = string.Empty;
 
 		interstitial_id = android_reward_interstitial_id;
 
-		mRewardInterstitialAd.OnAdLoaded += HandleRewardBasedVideoLoaded;
-		mRewardInterstitialAd.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
-		mRewardInterstitialAd.OnAdOpening += HandleRewardBasedVideoOpened;
-		mRewardInterstitialAd.OnAdStarted += HandleRewardBasedVideoStarted;
-		mRewardInterstitialAd.OnAdRewarded += HandleRewardBasedVideoRewarded;
-		mRewardInterstitialAd.OnAdClosed += HandleRewardBasedVideoClosed;
-		mRewardInterstitialAd.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
+		if (isFirstRequest) {
+			mRewardInterstitialAd.OnAdLoaded += HandleRewardBasedVideoLoaded;
+			mRewardInterstitialAd.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
+			mRewardInterstitialAd.OnAdOpening += HandleRewardBasedVideoOpened;
+			mRewardInterstitialAd.OnAdStarted += HandleRewardBasedVideoStarted;
+			mRewardInterstitialAd.OnAdRewarded += HandleRewardBasedVideoRewarded;
+			mRewardInterstitialAd.OnAdClosed += HandleRewardBasedVideoClosed;
+			mRewardInterstitialAd.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
+		}
 
 		AdRequest.Builder td = new AdRequest.Builder();
 		AdRequest request = td.AddTestDevice("SIMULATOR")
@@ -152,6 +167,8 @@ public class AdMobTest : SequenceController
 
 	public void HandleInInterstiatialAdFailed(object sender, System.EventArgs args)
 	{
+		// Nothing will load: the wait for it ends.
+		StopCoroutine(mInterstialAdRequestCor);
 	}
 
 	public void HandleOnInterstitialAdClosed(object sender, System.EventArgs args) 

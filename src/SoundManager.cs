@@ -93,7 +93,10 @@ public class SoundManager : SequenceController
     public void BGMVolume(float _volume)
     {
 		for (int i = 0; i < mBGMSource.Length; i++) {
-			mBGMSource[i].volume = _volume;
+			// The Common slot has no source (Awake fills Lobby and Stage only).
+			if (mBGMSource[i] != null) {
+				mBGMSource[i].volume = _volume;
+			}
 		}
     }
 

@@ -16,8 +16,8 @@ public class UnityAds : MonoBehaviour
 	public void Prepare()
 	{
 		UILog.AddText ("Prepare UnityAds");
-		// Only the Google Play ID is passed, on every platform.
-		Advertisement.Initialize (google_play_store_id, mIsTest);
+		// The App Store ID on iOS, the Google Play ID elsewhere.
+		Advertisement.Initialize (Application.platform == RuntimePlatform.IPhonePlayer ? apple_app_store_id : google_play_store_id, mIsTest);
 	}
 
 	void Update()
@@ -55,7 +55,7 @@ public class UnityAds : MonoBehaviour
 		Advertisement.Show (rewarded_video_id, options);
 	}
 	/// <summary>
-	/// Shares the reward handler, so finishing or skipping this ad also fires RewardTrigger.
+	/// Shares the reward handler, so finishing this ad also fires RewardTrigger.
 	/// </summary>
 	public void ShowImageAd()
 	{
@@ -74,14 +74,13 @@ public class UnityAds : MonoBehaviour
 			AdManager.Instance.RewardVideoAdLoaded (AdManager.AdType.UnityAds, false);
 			AdManager.Instance.RewardTrigger();
 			break;
-		// Skipped is handled exactly like Finished and still grants the reward.
+		// A skipped ad is not watched through: it cancels, as a failed show does.
 		case ShowResult.Skipped:
 			UILog.AddText("UnityAds ShowResult.Skipped");
 			AdManager.Instance.RewardVideoAdLoaded (AdManager.AdType.UnityAds, false);
-			AdManager.Instance.RewardTrigger();
+			AdManager.Instance.CancelTrigger();
 			break;
-		// Only a failed show cancels; in every case the loaded flag is cleared until Update
-		// reports readiness again.
+		// In every case the loaded flag is cleared until Update reports readiness again.
 		case ShowResult.Failed:
 			UILog.AddText("UnityAds ShowResult.Failed");
 			AdManager.Instance.RewardVideoAdLoaded (AdManager.AdType.UnityAds, false);

@@ -3,11 +3,11 @@ namespace UnityEngine.Advertisements
 {
     public static class AdsStandIn
     {
-        private static bool sFailNextShow;
+        private static ShowResult sNextShowEnd = ShowResult.Finished;
 
         static AdsStandIn()
         {
-            EngineHost.ResetDone += () => sFailNextShow = false;
+            EngineHost.ResetDone += () => sNextShowEnd = ShowResult.Finished;
         }
 
         /// <summary>
@@ -16,17 +16,25 @@ namespace UnityEngine.Advertisements
         /// </summary>
         public static void FailNextShow()
         {
-            sFailNextShow = true;
+            sNextShowEnd = ShowResult.Failed;
         }
 
         /// <summary>
-        /// True when the next show was marked to fail; the mark is cleared.
+        /// FOR TESTS ONLY: the next Show ends Skipped, as a video the player closes before its end. One show only.
         /// </summary>
-        internal static bool TakeFailMark()
+        public static void SkipNextShow()
         {
-            bool fail = sFailNextShow;
-            sFailNextShow = false;
-            return fail;
+            sNextShowEnd = ShowResult.Skipped;
+        }
+
+        /// <summary>
+        /// How the next show ends (Finished unless a test marked it); the mark is cleared.
+        /// </summary>
+        internal static ShowResult TakeNextShowEnd()
+        {
+            ShowResult end = sNextShowEnd;
+            sNextShowEnd = ShowResult.Finished;
+            return end;
         }
     }
 }

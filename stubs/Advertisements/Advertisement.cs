@@ -24,13 +24,13 @@ namespace UnityEngine.Advertisements
         }
 
         /// <summary>
-        /// The ad plays through at once: Finished when it was ready, Failed before initialisation or when a
-        /// test marked this show to fail (AdsStandIn.FailNextShow).
+        /// The ad plays through at once: Finished when it was ready, Failed before initialisation, or as a test
+        /// marked this show (AdsStandIn.FailNextShow, SkipNextShow).
         /// </summary>
         public static void Show(string placementId, ShowOptions options)
         {
-            bool failed = AdsStandIn.TakeFailMark();
-            ShowResult result = IsReady(placementId) && !failed ? ShowResult.Finished : ShowResult.Failed;
+            ShowResult end = AdsStandIn.TakeNextShowEnd();
+            ShowResult result = IsReady(placementId) ? end : ShowResult.Failed;
             if (options != null && options.resultCallback != null)
                 options.resultCallback(result);
         }

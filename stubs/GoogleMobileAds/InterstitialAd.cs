@@ -1,5 +1,6 @@
 // Plain stand-in for the Google Mobile Ads plug-in's InterstitialAd: a request loads at once; showing closes at
 // once; a destroyed ad is done with (one ad object serves until it is destroyed).
+#pragma warning disable 0067 // OnAdFailedToLoad: a local ad never fails
 using System;
 
 namespace GoogleMobileAds.Api
@@ -11,6 +12,7 @@ namespace GoogleMobileAds.Api
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
         public InterstitialAd(string adUnitId)
         {

@@ -50,6 +50,13 @@ public class ServiceTests : GameTest
         // The ad stopped the music; the lobby's comes back.
         Run(1f);
         Assert.True(LobbyMusic.isPlaying);
+        // A video skipped before its end earns nothing either.
+        AdsStandIn.SkipNextShow();
+        WatchVideo();
+        Run(0.2f);
+        Assert.True(LobbyInput);
+        Assert.Equal(0, LocalInfo.myGem);
+        Assert.Equal(0, AdWatches());
 
         WatchVideo();
         Assert.False(LobbyInput);
@@ -86,6 +93,12 @@ public class ServiceTests : GameTest
         Assert.False(NextCourseShowsAnAd());
         Run(300f);
         Assert.True(NextCourseShowsAnAd());
+        // A caller's follow-up runs once the interstitial has closed.
+        Run(300f);
+        bool followedUp = false;
+        AdManager.Instance.ShowInterstitialAd(() => followedUp = true);
+        Run(0.1f);
+        Assert.True(followedUp);
     }
 
     [Fact]
@@ -128,6 +141,8 @@ public class ServiceTests : GameTest
         SoundManager sound = SoundManager.Instance;
         Run(1f);
         Assert.True(LobbyMusic.isPlaying);
+        sound.BGMVolume(0.5f);
+        Assert.Equal(0.5f, StageMusic.volume);
         int at = Array.IndexOf(LOBBY_TRACKS, NextTrack(LobbyMusic));
         Assert.Equal(LOBBY_TRACKS[(at + 1) % 3], NextTrack(LobbyMusic));
 
