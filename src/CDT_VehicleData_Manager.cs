@@ -107,12 +107,14 @@ public sealed class CDT_VehicleData_Manager
             Array.Copy(bytes_name, bytes_key, bytes_name.Length > 32 ? 32 : bytes_name.Length);
             Array.Copy(bytes_key, bytes_iv, 16);
 
-            RijndaelManaged rm = new RijndaelManaged();
-            ICryptoTransform ct = rm.CreateDecryptor(bytes_key, bytes_iv);
+            using RijndaelManaged rm = new RijndaelManaged();
+            using ICryptoTransform ct = rm.CreateDecryptor(bytes_key, bytes_iv);
 
-            CryptoStream cs = new CryptoStream(fs, ct, CryptoStreamMode.Read);
+            using CryptoStream cs = new CryptoStream(fs, ct, CryptoStreamMode.Read);
             ds.ReadXml(cs);
-            fs.Close();
+            // Closing the crypto stream closes the file under it; when ReadXml throws, the usings
+            // free them all.
+            cs.Close();
             fs = null;
         }
         else

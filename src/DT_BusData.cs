@@ -136,8 +136,7 @@ public sealed class CDT_BusData_Manager
 		DataSet ds = new DataSet();
 		ds.EnforceConstraints = false;
 		
-		// The path ends with a trailing space after ".xml"; GetXMLPath returns it as built.
-		m_xmlPath = CDataManagerNavigator.Instance.g_szRootPath + "/Resources" + "/" + "xmlData" + "/" + "DT_BusData" + ".xml ";
+		m_xmlPath = CDataManagerNavigator.Instance.g_szRootPath + "/Resources" + "/" + "xmlData" + "/" + "DT_BusData" + ".xml";
 		
 		if (CDataManagerNavigator.Instance.g_bIsEncoding == true)
 		{
@@ -153,15 +152,15 @@ public sealed class CDT_BusData_Manager
 			Array.Copy(keyTemp, key, keyTemp.Length > 32 ? 32 : keyTemp.Length);
 			Array.Copy(key, iv, 16);
 
-			RijndaelManaged rm = new RijndaelManaged();
-			ICryptoTransform ic = rm.CreateDecryptor(key, iv);
-			CryptoStream cs = new CryptoStream(fileStream, ic, CryptoStreamMode.Read);
+			using RijndaelManaged rm = new RijndaelManaged();
+			using ICryptoTransform ic = rm.CreateDecryptor(key, iv);
+			using CryptoStream cs = new CryptoStream(fileStream, ic, CryptoStreamMode.Read);
 
 			ds.ReadXml(cs);
 
-			// Only the file stream is closed; the crypto stream and transform are left to the
-			// collector.
-			fileStream.Close();
+			// Closing the crypto stream closes the file under it; when ReadXml throws, the usings
+			// free them all.
+			cs.Close();
 		}
 		else
 		{

@@ -123,7 +123,7 @@ public sealed class CDT_PartsCycleData_Manager
 		DataSet ds = new DataSet();
 		ds.EnforceConstraints = false;
 		
-		m_xmlPath = CDataManagerNavigator.Instance.g_szRootPath + "/Resources" + "/" + "xmlData" + "/" + "DT_PartsCycleData" + ".xml ";
+		m_xmlPath = CDataManagerNavigator.Instance.g_szRootPath + "/Resources" + "/" + "xmlData" + "/" + "DT_PartsCycleData" + ".xml";
 		
 		if (CDataManagerNavigator.Instance.g_bIsEncoding == true)
 		{
@@ -139,14 +139,15 @@ public sealed class CDT_PartsCycleData_Manager
 			Array.Copy(keyTemp, key, keyTemp.Length > 32 ? 32 : keyTemp.Length);
 			Array.Copy(key, iv, 16);
 
-			RijndaelManaged rm = new RijndaelManaged();
-			ICryptoTransform ic = rm.CreateDecryptor(key, iv);
-			CryptoStream cs = new CryptoStream(fileStream, ic, CryptoStreamMode.Read);
+			using RijndaelManaged rm = new RijndaelManaged();
+			using ICryptoTransform ic = rm.CreateDecryptor(key, iv);
+			using CryptoStream cs = new CryptoStream(fileStream, ic, CryptoStreamMode.Read);
 
 			ds.ReadXml(cs);
 
-			// Only the file stream is closed; the crypto stream is left open.
-			fileStream.Close();
+			// Closing the crypto stream closes the file under it; when ReadXml throws, the usings
+			// free them all.
+			cs.Close();
 		}
 		else
 		{

@@ -129,7 +129,7 @@ public sealed class CDT_QuestData_Manager
 		DataSet ds = new DataSet();
 		ds.EnforceConstraints = false;
 		
-		m_xmlPath = CDataManagerNavigator.Instance.g_szRootPath + "/Resources" + "/" + "xmlData" + "/" + "DT_QuestData" + ".xml ";
+		m_xmlPath = CDataManagerNavigator.Instance.g_szRootPath + "/Resources" + "/" + "xmlData" + "/" + "DT_QuestData" + ".xml";
 		
 		if (CDataManagerNavigator.Instance.g_bIsEncoding == true)
 		{
@@ -145,13 +145,15 @@ public sealed class CDT_QuestData_Manager
 			Array.Copy(keyTemp, key, keyTemp.Length > 32 ? 32 : keyTemp.Length);
 			Array.Copy(key, iv, 16);
 
-			RijndaelManaged rm = new RijndaelManaged();
-			ICryptoTransform ic = rm.CreateDecryptor(key, iv);
-			CryptoStream cs = new CryptoStream(fileStream, ic, CryptoStreamMode.Read);
+			using RijndaelManaged rm = new RijndaelManaged();
+			using ICryptoTransform ic = rm.CreateDecryptor(key, iv);
+			using CryptoStream cs = new CryptoStream(fileStream, ic, CryptoStreamMode.Read);
 
 			ds.ReadXml(cs);
 
-			fileStream.Close();
+			// Closing the crypto stream closes the file under it; when ReadXml throws, the usings
+			// free them all.
+			cs.Close();
 		}
 		else
 		{

@@ -22,7 +22,6 @@ public class RandomHelper
 
     public static bool IsDiceHandred(int _value)
     {
-        Random.InitState((int)(Time.realtimeSinceStartup * 1000f));
         // Rolls 1 to 100, so _value is a percent: 30 passes about 30 times in 100, 0 never passes
         // and 100 always does.
         int rand = Random.Range(0, 100) + 1;
@@ -35,7 +34,6 @@ public class RandomHelper
 
     public static bool IsDiceHandred(float _value)
     {
-        Random.InitState((int)(Time.realtimeSinceStartup * 1000f));
         // Here _value is a fraction; e.g. 0.3 passes about 30% of the time.
         float rand = Random.Range(0.0f, 1.0f);
         if (rand <= _value)

@@ -157,6 +157,22 @@ public class DriveTests : GameTest
     }
 
     [Fact]
+    public void DiceRolledInOneFrameVaryAndLeaveTheSharedSequenceGoingOn()
+    {
+        bool[] percent = Enumerable.Range(0, 20).Select(_ => RandomHelper.IsDiceHandred(50)).ToArray();
+        bool[] fraction = Enumerable.Range(0, 20).Select(_ => RandomHelper.IsDiceHandred(0.5f)).ToArray();
+        Assert.Contains(true, percent);
+        Assert.Contains(false, percent);
+        Assert.Contains(true, fraction);
+        Assert.Contains(false, fraction);
+
+        RandomHelper.IsDiceHandred(50);
+        int first = Random.Range(0, int.MaxValue);
+        RandomHelper.IsDiceHandred(50);
+        Assert.NotEqual(first, Random.Range(0, int.MaxValue));
+    }
+
+    [Fact]
     public void HitsAndFallingOffTheMapEachCostAStarDownToNone()
     {
         Stage(NORMAL);
