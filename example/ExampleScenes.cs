@@ -95,6 +95,8 @@ public static partial class ExampleGame
         driveInfo.kBusStop = Node<UIIconUnit>(driveInfo.gameObject, "IconText/BusStop");
         driveInfo.kRespawn = Node<UIIconUnit>(driveInfo.gameObject, "IconText/Respawn");
         driveInfo.kCaution = Node<UIIconUnit>(driveInfo.gameObject, "IconText/Caution");
+        // The stars over the bus start hidden: a star mission shows them and they fill.
+        Node(driveInfo.gameObject, "Stars").SetActive(false);
 
         GameObject playState = Panel<UIPlayState>(ui, "PlayState").gameObject;
         Panel<UIResult>(ui, "Result");

@@ -56,6 +56,9 @@ public class BusStop : MonoBehaviour
     {
         mCollider = GetComponent<BoxCollider>();
         mCollider.isTrigger = true;
+        // The bounds are read while the collider is on: a disabled one reports empty bounds at the
+        // origin.
+        var bounds = mCollider.bounds;
         // Off until SetCollider turns it on, so only the stop the game enables can react to the
         // bus.
         mCollider.enabled = false;
@@ -64,7 +67,6 @@ public class BusStop : MonoBehaviour
 
         // Corners are taken from the world bounds centre plus the stop's own axes, so they follow
         // the stop's rotation but use the unscaled collider size.
-        var bounds = mCollider.bounds;
         var tX = mCollider.size.x * 0.5f;
         var tZ = mCollider.size.z * 0.5f;
 

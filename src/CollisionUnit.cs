@@ -70,8 +70,11 @@ public class CollisionUnit : BaseUnit
 
     private void OnEnable()
     {
-        // Stops any crash effect left running from before the object was disabled.
+        // Stops any crash effect left running from before the object was disabled, and clears
+        // what it left behind: the crash flag and hidden renderers.
         StopAllCoroutines();
+        kIsCrash = false;
+        SetVisible(true);
         OnEnableEvent();
     }
 

@@ -592,11 +592,12 @@ public class Map : MonoBehaviour
         {
             int oldCount = Vehicle.kRegistList.Count;
             // Retries random points, one try per frame, until one is at least 10 units from every
-            // registered vehicle. If every candidate is taken, this loop never ends.
-            while(oldCount == Vehicle.kRegistList.Count)
+            // registered vehicle. Each point is tried once; when none is left, no more are spawned.
+            while(oldCount == Vehicle.kRegistList.Count && mInitRespawnList.Count > 0)
             {
                 int selectIndex = Random.Range(0, mInitRespawnList.Count);
                 CurvePoint point = mInitRespawnList[selectIndex];
+                mInitRespawnList.RemoveAt(selectIndex);
 
                 bool apply = true;
                 for (int j = 0; j < Vehicle.kRegistList.Count; ++j)

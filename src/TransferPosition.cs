@@ -107,7 +107,7 @@ public class TransferRotation : Transfer
                         speed = Mathf.Lerp(_info.startRotSpeed, _info.endRotSpeed, curTimmer / _info.duration);
                     }
 
-                    Vector3 angle = transform.eulerAngles;
+                    Vector3 angle = transform.localEulerAngles;
                     angle.z += speed * Time.deltaTime;
                     transform.localEulerAngles = angle;
                     yield return null;

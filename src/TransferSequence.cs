@@ -16,7 +16,7 @@ public class TransferSequence : MonoBehaviour
 	public List<TransferInfo> kTransferInfoList = new List<TransferInfo>();
 	/// <summary>
 	/// Stays -1 until OnEnable or Play sets a group. If the group is not in the list, both bounds
-	/// are -1 and Update then indexes the list at -1.
+	/// are -1 and Play leaves the sequence stopped.
 	/// </summary>
 	int mSelectedIndex  = -1; //현재 진행중인 Index
 	int mSelectedGroup  = -1;
@@ -133,16 +133,17 @@ public class TransferSequence : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Restarts at the first entry of the group, even if a coroutine from the old sequence is still
-	/// running. That coroutine will still set mIsSeqAccept when it ends.
+	/// Restarts at the first entry of the group. A step of the old sequence still running is
+	/// stopped, so it cannot set mIsSeqAccept when it would have ended.
 	/// </summary>
 	public void Play(int _group, bool _loop)
 	{
+		this.StopAllCoroutines();
 		this.mSelectedGroup = _group;
 		this.mFirstIndex    = this.GetFirstGroupIndex(this.mSelectedGroup);
 		this.mLastIndex     = this.GetLastGroupIndex(this.mSelectedGroup);
 		this.mSelectedIndex = this.mFirstIndex;
-		this.mIsSeqAccept   = true;
+		this.mIsSeqAccept   = this.mFirstIndex >= 0;
 		this.kGroupLoop     = _loop;
 	}
 

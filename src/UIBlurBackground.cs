@@ -26,12 +26,16 @@ public class UIBlurBackground : MonoBehaviour
 			return;
 		}
 
-		mCurBlurValue += Time.deltaTime;
-		// Ramps over 0.1 seconds: at 0.05 s _Size is 5 and _Vibrancy 0.125; after that values stay
-		// at the end.
-		if (mCurBlurValue > 0.1f)
+		if (mCurBlurValue >= 0.1f)
 		{
 			return;
+		}
+		mCurBlurValue += Time.deltaTime;
+		// Ramps over 0.1 seconds: at 0.05 s _Size is 5 and _Vibrancy 0.125; the frame that passes
+		// 0.1 s writes the end values, which then stay.
+		if (mCurBlurValue > 0.1f)
+		{
+			mCurBlurValue = 0.1f;
 		}
 
 		float blurValue = (mCurBlurValue / 0.1f);

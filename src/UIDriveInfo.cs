@@ -69,6 +69,7 @@ public class UIDriveInfo : UIBase
     private List<SpeedBump>         mCautionUsedList    = new List<SpeedBump>();
     // 주차 공지 정보
     private TweenAlpha[]            mParkingTweenAlphas = new TweenAlpha[3];
+    private Coroutine               mNoticeReleaseCor;
     private TweenScale[]            mParkingTweenScales = new TweenScale[3];
     private UISprite[]              mParkingTypeSprs    = new UISprite[3];
     // 손상 정보
@@ -240,9 +241,8 @@ public class UIDriveInfo : UIBase
         if (mCurCrossRoad != _cross || 
             mCurLightColor != _color)
         {
-            // CancelInvoke with no arguments drops every pending Invoke on this component. That
-            // includes BusStopGotoInfoRelease, which then never runs.
-            CancelInvoke();
+            // Only the light's own pending release is dropped; BusStopGotoInfoRelease still runs.
+            CancelInvoke("TrafficLightRelease");
 
             mCurCrossRoad = _cross;
             mCurLightColor = _color;
@@ -331,8 +331,9 @@ public class UIDriveInfo : UIBase
         unit.transform.parent = mIconText;
         unit.transform.localScale = Vector3.one;
         unit.SetTracking(mCautionUsedList, _sb);
-        // Unlike ActiveRespawn, the clone is not added to mCautionPoolList.
         unit.Play(UIIconUnit.Type.SpeedBump, _sb.transform.position);
+        // The clone is added to the pool so it can be reused later.
+        mCautionPoolList.Add(unit);
     }
 
 
@@ -441,10 +442,12 @@ public class UIDriveInfo : UIBase
         mParkingTweenScales[(int)pt].ResetToBeginning();
         mParkingTweenScales[(int)pt].PlayForward();
 
-        // Stops every coroutine on this component, including a running FullFillUpdate star fill. A
-        // new notice restarts the 2.5-second hide timer.
-        StopAllCoroutines();
-        StartCoroutine(NoticeRelease(pt));
+        // A new notice restarts the 2.5-second hide timer; a running FullFillUpdate star fill goes on.
+        if (mNoticeReleaseCor != null)
+        {
+            StopCoroutine(mNoticeReleaseCor);
+        }
+        mNoticeReleaseCor = StartCoroutine(NoticeRelease(pt));
     }
 
     IEnumerator NoticeRelease(ParkingType _type)
@@ -507,7 +510,7 @@ public class UIDriveInfo : UIBase
     {
         mBusStopGotoLabel.text = string.Format(LangHelper.GetText(90500014), _gotoIndex + 1, _totalCount);
         mBusStopGotoTween.PlayForward();
-        // Hides itself after 3 seconds unless CancelInvoke in TrafficLight drops the call first.
+        // Hides itself after 3 seconds.
         Invoke("BusStopGotoInfoRelease", 3f);
     }
 

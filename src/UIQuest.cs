@@ -150,12 +150,13 @@ public class UIQuest : UIBase {
             mListRewardGoldSprs[i].enabled = false;
             mListRewardPartsSprs[i].enabled = false;
 
-            // A claimed quest loses its button and reward amount. Otherwise the single sprite
-            // matching the reward type is shown.
+            // A claimed quest loses its button and reward amount. Otherwise the button is shown with
+            // the single sprite matching the reward type.
             if (Recorder.instance.IsQuestComplete(_info.uid)) {
                 mListCompleteButtons[i].gameObject.SetActive(false);
                 mListRewarAmountLabels[i].text = string.Empty;
             } else {
+                mListCompleteButtons[i].gameObject.SetActive(true);
                 switch (_info.rewardType) {
                     case LobbyEnum.RewardType.Gem:
                         mListRewardGemSprs[i].enabled = true;

@@ -52,6 +52,8 @@ public class UITitle : UIBase
 	{
 		if(_act)
 		{
+			// A release still pending from the last load would turn the new loading screen off.
+			base.CancelInvoke("ProgressRelease");
 			this.gameObject.SetActive(true);
 			this.SetProgress(0);
 			for(int i=0; i<this.mDisappearTweens.Length; ++i)

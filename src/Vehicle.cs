@@ -61,13 +61,6 @@ public class Vehicle : CollisionUnit
         gameObject.layer = GameManager.LAYER_MASK_VEHICLE;
     }
 
-    protected override void OnEnableEvent()
-    {
-        // CollisionUnit.OnEnable stopped the coroutine that would have cleared a crash left from
-        // before the car was disabled.
-        kIsCrash = false;
-    }
-
     protected override void OnDisableEvent()
     {
         // A junction keeps its own waiting and crossing lists; a car leaving the road must not stay

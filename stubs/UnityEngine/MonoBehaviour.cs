@@ -50,5 +50,10 @@ namespace UnityEngine
         {
             EngineCore.CancelInvokes(this, null);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            EngineCore.CancelInvokes(this, methodName);
+        }
     }
 }

@@ -17,11 +17,16 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public Vector3 size = Vector3.one;
 
-        // The box's 8 corners through the transform.
+        // The box's 8 corners through the transform; empty at the origin while the collider is disabled or its
+        // object inactive.
         public override Bounds bounds
         {
             get
             {
+                if (!enabled || !gameObject.activeInHierarchy)
+                {
+                    return new Bounds(Vector3.zero, Vector3.zero);
+                }
                 Vector3[] corners = new Vector3[8];
                 for (int i = 0; i < 8; i++)
                 {

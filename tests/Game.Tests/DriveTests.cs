@@ -103,6 +103,8 @@ public class DriveTests : GameTest
         Assert.Equal("30m", Label("DriveInfo/IconText/BusStop/Label"));
         Assert.True(guide0.activeSelf);
         Assert.False(guide1.activeSelf);
+        // The guide runs round the stop's own box.
+        Assert.InRange(guide0.transform.position.x, -37f, -23f);
 
         // Half a bus short of the box: yellow guide, no door button, the door stays shut.
         DriveTo(-36f);
@@ -157,6 +159,23 @@ public class DriveTests : GameTest
     }
 
     [Fact]
+    public void AParkingNoticeAndAJunctionLetTheStarFillAndTheStopBannerFinish()
+    {
+        Stage(NORMAL);
+        // Within the stars' 2.5 s fill and the banner's 3 s: parked in stop 0, then into the junction.
+        Bus.transform.position = BusStop.kRegistList[0].transform.position;
+        Bus.transform.rotation = BusStop.kRegistList[0].transform.rotation;
+        Run(0.2f);
+        Assert.Contains(new[] { "Nice", "Good", "WellDone" }, n => Ui("DriveInfo/" + n).GetComponent<UISprite>().enabled);
+        Bus.transform.position = new Vector3(3.5f, 0f, -5f);
+        Run(0.2f);
+        Assert.True(Ui("DriveInfo/TrafficLight").activeSelf);
+        Run(4f);
+        Assert.True(Ui("DriveInfo/Stars/Star2/Fill").GetComponent<UISprite>().fillAmount >= 1f);
+        Assert.Equal(0f, Ui("DriveInfo/BusStop/Goto").GetComponent<TweenPosition>().tweenFactor);
+    }
+
+    [Fact]
     public void DiceRolledInOneFrameVaryAndLeaveTheSharedSequenceGoingOn()
     {
         bool[] percent = Enumerable.Range(0, 20).Select(_ => RandomHelper.IsDiceHandred(50)).ToArray();
@@ -182,6 +201,13 @@ public class DriveTests : GameTest
         Run(0.2f);
         AssertStars(2);
         Assert.True(Ui("DriveInfo/Crash").GetComponent<UISprite>().enabled || Ui("DriveInfo/Oops").GetComponent<UISprite>().enabled);
+        // Pooled mid-blink and taken out again, the car shows and can be hit again.
+        Vehicle car = Vehicle.kRegistList[0];
+        Run(0.1f);
+        PoolManager.Instance.Push(car.gameObject);
+        Assert.Same(car, PoolManager.Instance.GetVehicle(car.name));
+        Assert.False(car.kIsCrash);
+        Assert.True(car.GetComponentInChildren<Renderer>().enabled);
 
         Bus.transform.position = People.kWalkerList[0].transform.position;
         Run(0.2f);
