@@ -69,9 +69,9 @@ public class UIDriveInfo : UIBase
     private List<SpeedBump>         mCautionUsedList    = new List<SpeedBump>();
     // 주차 공지 정보
     private TweenAlpha[]            mParkingTweenAlphas = new TweenAlpha[3];
-    private Coroutine               mNoticeReleaseCor;
     private TweenScale[]            mParkingTweenScales = new TweenScale[3];
     private UISprite[]              mParkingTypeSprs    = new UISprite[3];
+    private Coroutine               mNoticeReleaseCor;
     // 손상 정보
     private UISprite[]              mDamageSprite       = new UISprite[2];
     private TweenScale[]            mDamageTweenScale   = new TweenScale[2];
