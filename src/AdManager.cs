@@ -19,7 +19,7 @@ public class AdManager : SequenceController
     bool[] mAdVideoReady = new bool[(int)AdType.Max];
 
     [HideInInspector]
-    public AdColon mAdColony;
+    public AdColony mAdColony;
 
     [HideInInspector]
     public AdMob mAdMob;
@@ -296,11 +296,11 @@ public class AdManager : SequenceController
     {
     }
 }
-public class AdColon : MonoBehaviour 
+public class AdColony : MonoBehaviour 
 {
 
 }
 
-public class AdColonTest : SequenceController
+public class AdColonyTest : SequenceController
 {
 }
