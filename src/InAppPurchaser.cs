@@ -237,30 +237,30 @@ public class InAppPurchaser : MonoBehaviour, IStoreListener
         switch (args.purchasedProduct.definition.id)
         {
             case ID_GemGoodsA:
-                LocalInfo.myGem += 100;
-                CommonUIRoot.Instance.kReward.GainGemGoodsReward(CommonEnum.CashGoodsType.GemGoodsA, 100);
+                LocalInfo.myGem += RuleInfo.GEM_GOODSA_COUNT;
+                CommonUIRoot.Instance.kReward.GainGemGoodsReward(CommonEnum.CashGoodsType.GemGoodsA, RuleInfo.GEM_GOODSA_COUNT);
 
                 break;
             case ID_GemGoodsB:
-                LocalInfo.myGem += 525;
-                CommonUIRoot.Instance.kReward.GainGemGoodsReward(CommonEnum.CashGoodsType.GemGoodsB, 525);
+                LocalInfo.myGem += RuleInfo.GEM_GOODSB_COUNT;
+                CommonUIRoot.Instance.kReward.GainGemGoodsReward(CommonEnum.CashGoodsType.GemGoodsB, RuleInfo.GEM_GOODSB_COUNT);
 
                 break;
             case ID_GemGoodsC:
-                LocalInfo.myGem += 1100;
-                CommonUIRoot.Instance.kReward.GainGemGoodsReward(CommonEnum.CashGoodsType.GemGoodsC, 1100);
+                LocalInfo.myGem += RuleInfo.GEM_GOODSC_COUNT;
+                CommonUIRoot.Instance.kReward.GainGemGoodsReward(CommonEnum.CashGoodsType.GemGoodsC, RuleInfo.GEM_GOODSC_COUNT);
                 break;
             case ID_GemGoodsD:
-                LocalInfo.myGem += 3000;
-                CommonUIRoot.Instance.kReward.GainGemGoodsReward(CommonEnum.CashGoodsType.GemGoodsD, 3000);
+                LocalInfo.myGem += RuleInfo.GEM_GOODSD_COUNT;
+                CommonUIRoot.Instance.kReward.GainGemGoodsReward(CommonEnum.CashGoodsType.GemGoodsD, RuleInfo.GEM_GOODSD_COUNT);
 
                 break;
             case ID_BeginnerPackage:
 
                 LocalInfo.noAd = true;
 
-                LocalInfo.myGem += 500;
-                CommonUIRoot.Instance.kReward.GainFreeRewardGem(500);
+                LocalInfo.myGem += RuleInfo.BEGINNER_PACKAGE_GEM_REWARD;
+                CommonUIRoot.Instance.kReward.GainFreeRewardGem(RuleInfo.BEGINNER_PACKAGE_GEM_REWARD);
                 LobbyUIRoot.Instance.kMainMenu.HidePackageButton();
                 break;
         }
