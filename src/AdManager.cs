@@ -57,7 +57,7 @@ public class AdManager : SequenceController
         kFreeRewardTimer = LocalInfo.freeTimer;
         // Blocks the first interstitial for 300 unscaled seconds after Awake; the same value is
         // restored each time the interstitial trigger is handled.
-        mCurLeftInterstitialTime = 300.0f;
+        mCurLeftInterstitialTime = RuleInfo.FORCE_STAGE_AD_TIMER;
     }
 
     public override void OnPrepare()
@@ -161,7 +161,7 @@ public class AdManager : SequenceController
                 SoundManager.Instance.PlayUpdate();
             AfterAd();
             RequestInterstitialAD();
-            mCurLeftInterstitialTime = 300.0f;
+            mCurLeftInterstitialTime = RuleInfo.FORCE_STAGE_AD_TIMER;
         }
     }
 
