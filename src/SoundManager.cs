@@ -11,7 +11,7 @@ public class SoundManager : SequenceController
     Dictionary<string, AudioClip> kVoiceClips = new Dictionary<string, AudioClip>();
     Dictionary<string, AudioClip> kBGMClips = new Dictionary<string, AudioClip>();
 
-    AudioSource[] mBGMSource = new AudioSource[3];
+    AudioSource[] mBGMSource = new AudioSource[(int)CommonEnum.SceneType.Max];
     Coroutine mBGMPlayFadeInCor, mBGMStopFadeOutCor;
     AudioSource mBGMFadeOutSource;
     AudioSource mEffectSource, mAmbientSource, mEngineSource, mHornSource;
