@@ -9,7 +9,7 @@ public class UIReward : UIBase
 	UILabel mRewardCountLabel		 = null;
 
 	GameObject mAdReward             = null;
-	GameObject[] mGoldGoodsArr       = new GameObject[4];
+	GameObject[] mGoldGoodsArr       = new GameObject[(int)CommonEnum.GoldGoodsType.Max];
 	GameObject[] mGemGoodsArr        = new GameObject[4];
 	
 	void Awake()
