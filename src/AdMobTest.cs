@@ -89,8 +89,8 @@ public class AdMobTest : SequenceController
 		mInterstitialAd = new InterstitialAd(interstitial_id);
 
 		// Create an ad request with test devices.
-		AdRequest.Builder td = new AdRequest.Builder();
-		AdRequest request = td.AddTestDevice("SIMULATOR")
+		AdRequest.Builder builder = new AdRequest.Builder();
+		AdRequest request = builder.AddTestDevice("SIMULATOR")
 			.AddTestDevice("YOUR_TEST_DEVICE_ID").Build();
 		
 
@@ -139,8 +139,8 @@ public class AdMobTest : SequenceController
 			mRewardInterstitialAd.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
 		}
 
-		AdRequest.Builder td = new AdRequest.Builder();
-		AdRequest request = td.AddTestDevice("SIMULATOR")
+		AdRequest.Builder builder = new AdRequest.Builder();
+		AdRequest request = builder.AddTestDevice("SIMULATOR")
 							.AddTestDevice("YOUR_OTHER_TEST_DEVICE_ID")
 							.Build();
 
