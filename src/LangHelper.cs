@@ -96,7 +96,7 @@ public class LangHelper
                 langs = LobbyUIRoot.Instance.GetComponentsInChildren<UILanguage>(true);
                 Translation(_type, langs);
             }
-            if (Manager.kIsLoaedCommon)
+            if (Manager.kIsLoadedCommon)
             {
                 langs = CommonUIRoot.Instance.GetComponentsInChildren<UILanguage>(true);
                 Translation(_type, langs);

@@ -23,7 +23,7 @@ public class Manager : MonoBehaviour
     public static CommonEnum.SceneType kNextScene = CommonEnum.SceneType.None;
     public static bool kIsLoadedStage;
     public static bool kIsLoadedLobby;
-    public static bool kIsLoaedCommon;
+    public static bool kIsLoadedCommon;
 
     /// <summary>
     /// RuleInfo.Load appends to a static list, so it runs once per process.
@@ -37,7 +37,7 @@ public class Manager : MonoBehaviour
         Instance = this;
         DontDestroyOnLoad(gameObject);
 
-        kIsLoaedCommon = true;
+        kIsLoadedCommon = true;
         kCurScene = CommonEnum.SceneType.Common;
         // Only a stage opened directly is up before Common; its root woke already.
         kIsLoadedStage = StageUIRoot.Instance != null;
