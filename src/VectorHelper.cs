@@ -3,17 +3,17 @@ using UnityEngine.AI;
 
 public class VectorHelper
 {
-    private static Vector2 delegateVec2 = Vector2.zero;
-    private static Vector3 delegateVec3 = Vector3.zero;
+    private static Vector2 cachedVec2 = Vector2.zero;
+    private static Vector3 cachedVec3 = Vector3.zero;
 
     /// <summary>
     /// Treats the ground plane as 2D: x stays x and z becomes y, so height is dropped.
     /// </summary>
     public static Vector2 ToVector2(Vector3 _vec3)
     {
-        delegateVec2.x = _vec3.x;
-        delegateVec2.y = _vec3.z;
-        return delegateVec2;
+        cachedVec2.x = _vec3.x;
+        cachedVec2.y = _vec3.z;
+        return cachedVec2;
     }
 
     /// <summary>
@@ -22,9 +22,9 @@ public class VectorHelper
     /// </summary>
     public static Vector3 ToVector3(Vector2 _vec2, float _y)
     {
-        delegateVec3.x = _vec2.x;
-        delegateVec3.y = _y;
-        delegateVec3.z = _vec2.y;
-        return delegateVec3;
+        cachedVec3.x = _vec2.x;
+        cachedVec3.y = _y;
+        cachedVec3.z = _vec2.y;
+        return cachedVec3;
     }
 }
