@@ -134,7 +134,7 @@ public class LobbyUIRoot : SequenceController
                 kCashShop.Refresh();
                 break;
             case LobbyEnum.Menu.Quest:
-                kQuest.SetDate();
+                kQuest.SetData();
                 break;
             case LobbyEnum.Menu.Setting:
                 mSetting.Refresh();

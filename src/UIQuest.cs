@@ -122,7 +122,7 @@ public class UIQuest : UIBase {
     /// Fills one row per quest. It assumes GetQuestInfo returns at most eight entries. Rows past
     /// the list length keep their old contents.
     /// </summary>
-    public void SetDate() {
+    public void SetData() {
         GameData.QuestInfo[] list = Recorder.instance.GetQuestInfo();
 
         for (int i = 0; i < list.Length; i++) {
@@ -179,7 +179,7 @@ public class UIQuest : UIBase {
 
     /// <summary>
     /// Grants the reward for the clicked row, marks the quest complete, then rebuilds the list.
-    /// Anything GetQuestInfo changes after QuestRefresh shows up in SetDate.
+    /// Anything GetQuestInfo changes after QuestRefresh shows up in SetData.
     /// </summary>
     public void OnCompleteClick(UIData _data) {
         mRewardBox.SetActive(true);
@@ -214,10 +214,10 @@ public class UIQuest : UIBase {
 
         LobbyUIRoot.Instance.kTopMenu.Refresh();
 
-        // QuestComplete must come before SetDate so the row shows as claimed.
+        // QuestComplete must come before SetData so the row shows as claimed.
         Recorder.instance.QuestComplete(info.uid);
         Recorder.instance.QuestRefresh();
-        SetDate();
+        SetData();
     }
 
     public void OnRewardBoxComfirmClick() {

@@ -161,7 +161,7 @@ public class UISetting : UIBase {
         LocalInfo.language = _type;
         LangHelper.ChangeLanguage(_type);
         Recorder.instance.QuestRefresh();
-        LobbyUIRoot.Instance.kQuest.SetDate();
+        LobbyUIRoot.Instance.kQuest.SetData();
     }
 
     /// <summary>
@@ -218,7 +218,7 @@ public class UISetting : UIBase {
         LocalInfo.language = CommonEnum.Language.China;
         LangHelper.ChangeLanguage(CommonEnum.Language.China);
         Recorder.instance.QuestRefresh();
-        LobbyUIRoot.Instance.kQuest.SetDate();
+        LobbyUIRoot.Instance.kQuest.SetData();
     }
 
     /// <summary>
