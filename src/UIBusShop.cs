@@ -118,7 +118,7 @@ public class UIBusShop : UIBase
 			}
 			else {
 				// 더미오브젝트 생성.
-				GameObject newItemObj = UnityEngine.Object.Instantiate(originItem) as GameObject;
+				GameObject newItemObj = UnityEngine.Object.Instantiate(originItem);
 				newItemObj.transform.parent = mGrid.transform;
 				newItemObj.transform.localScale = Vector2.one;
 				newItemObj.transform.localPosition = Vector3.zero;

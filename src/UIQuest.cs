@@ -44,7 +44,7 @@ public class UIQuest : UIBase {
 
         // Starts at 1 because the template row already counts as row 0.
         for (int i = 1; i < 8; i++) {
-            GameObject boxGo = (GameObject)Instantiate(mItemGo);
+            GameObject boxGo = Instantiate(mItemGo);
             // Scale and position are reset after reparenting so the clones match the template.
             // Grid.Reposition below lays them out.
             boxGo.transform.parent = mGrid.transform;
