@@ -75,7 +75,7 @@ public class UIMainMenu : UIBase {
         mVideoGemLabel = transform.Find("VideoRewardButton/GemLabel").GetComponent<UILabel>();
         // The gem count shown here must match the amount AddRewardGem grants (20). The free button
         // label must match OnFreeButtonClick (5).
-        mVideoGemLabel.text = "X" + 20.ToString();
+        mVideoGemLabel.text = "X" + RuleInfo.GEM_LOBBY_AD_COUNT.ToString();
         mVideoButtonTween = transform.Find("VideoRewardButton").GetComponent<TweenScale>();
         // The pulse tween is rewound and disabled so Update can use isActiveAndEnabled to tell
         // whether it is already playing.
@@ -87,7 +87,7 @@ public class UIMainMenu : UIBase {
         mFreeTimerLabel = transform.Find("FreeRewardButton/TimeLabel").GetComponent<UILabel>();
         mFreeTimerLabel.text = string.Empty;
         mFreeGemLabel = transform.Find("FreeRewardButton/GemLabel").GetComponent<UILabel>();
-        mFreeGemLabel.text = "X" + 5.ToString();
+        mFreeGemLabel.text = "X" + RuleInfo.GEM_LOBBY_FREE_COUNT.ToString();
         mFreeButtonTween = transform.Find("FreeRewardButton").GetComponent<TweenScale>();
         mFreeButtonTween.ResetToBeginning();
         mFreeButtonTween.enabled = false;
@@ -233,7 +233,7 @@ public class UIMainMenu : UIBase {
     /// </summary>
     public void OnVideoButtonClick() {
         string message = string.Format(LangHelper.GetText(90500005),
-            20);
+            RuleInfo.GEM_LOBBY_AD_COUNT);
         UIMessageBox.SetMessage(message);
         UIMessageBox.Set(ShowRewardVideo);
     }
@@ -248,10 +248,10 @@ public class UIMainMenu : UIBase {
     /// cooldown before granting 20 gems, then refreshes the top menu.
     /// </summary>
     public void AddRewardGem() {
-        AdManager.Instance.kVideoRewardTimer = 900f;
-        LocalInfo.myGem += 20;
+        AdManager.Instance.kVideoRewardTimer = RuleInfo.GEM_LOBBY_AD_TIMER;
+        LocalInfo.myGem += RuleInfo.GEM_LOBBY_AD_COUNT;
         CommonUIRoot.Instance.FinishAD();
-        CommonUIRoot.Instance.kReward.GainFreeRewardGem(20);
+        CommonUIRoot.Instance.kReward.GainFreeRewardGem(RuleInfo.GEM_LOBBY_AD_COUNT);
         LobbyUIRoot.Instance.kTopMenu.Refresh();
     }
 
@@ -269,9 +269,9 @@ public class UIMainMenu : UIBase {
     /// No ad is involved here. It restarts the 600-second (10-minute) cooldown and grants 5 gems.
     /// </summary>
     public void OnFreeButtonClick() {
-        AdManager.Instance.kFreeRewardTimer = 600f;
-        LocalInfo.myGem += 5;
-        CommonUIRoot.Instance.kReward.GainFreeRewardGem(5);
+        AdManager.Instance.kFreeRewardTimer = RuleInfo.GEM_LOBBY_FREE_TIMER;
+        LocalInfo.myGem += RuleInfo.GEM_LOBBY_FREE_COUNT;
+        CommonUIRoot.Instance.kReward.GainFreeRewardGem(RuleInfo.GEM_LOBBY_FREE_COUNT);
         LobbyUIRoot.Instance.kTopMenu.Refresh();
     }
     
