@@ -282,13 +282,13 @@ public class UIMainMenu : UIBase {
     public void OnPackageButtonClick() {
         string rateGold = StringHelper.TwoMix(
             150f.ToString(), "%");
-        string rateParts = StringHelper.TwoMix(
+        string rateGem = StringHelper.TwoMix(
             200f.ToString(), "%");
-        string rateFuel = StringHelper.TwoMix(
+        string rateParts = StringHelper.TwoMix(
             150f.ToString(), "%");
 
         string desc = string.Format(LangHelper.GetText(90500030),
-            500, rateGold, rateParts, rateFuel);
+            500, rateGold, rateGem, rateParts);
         UIMessageBox.SetMessage(desc);
 
         string priceDesc = StringHelper.TwoMix("$ ", 3.ToString());
