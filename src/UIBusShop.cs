@@ -419,9 +419,9 @@ public class UIBusShop : UIBase
 		// These are the divisors that scale each stat to the 0..1 slider range. For example, a
 		// MaxSpeed of 28 gives 0.8 and the label shows 80. Values above the divisor push past 1,
 		// and the label is truncated, not rounded.
-		float maxSpeed = (_info.MaxSpeed / 35.0f); // 35이 맥스
-		float accel = _info.Accel / 12000f; // 12000이 맥스
-		float brake = _info.Break / 12f; // 12가 맥스
+		float maxSpeed = (_info.MaxSpeed / RuleInfo.MAX_BUS_SPEED); // 35이 맥스
+		float accel = _info.Accel / RuleInfo.MAX_BUS_ACCEL; // 12000이 맥스
+		float brake = _info.Break / RuleInfo.MAX_BUS_BREAK; // 12가 맥스
 
 		mSelectMaxSpeedLabel.text = ((int)(maxSpeed * 100)).ToString();
 		mSelectAccelLabel.text = ((int)(accel * 100)).ToString();
