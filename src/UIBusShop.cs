@@ -387,8 +387,8 @@ public class UIBusShop : UIBase
 
 		UIData bus = mScrollCenter.centeredObject.GetComponent<UIData>();
 		DT_BusData_Info info = CDT_BusData_Manager.Instance.GetInfoByIndex(bus.kNumber);
-		GameObject pool = PoolManager.Instance.GetControlBus(info.Prefab);
-		BusPreview.Instance.Attach (pool);
+		GameObject previewBus = PoolManager.Instance.GetControlBus(info.Prefab);
+		BusPreview.Instance.Attach (previewBus);
 		InfomationUpdate (info);
 		// The index is taken from the item's kNumber, so the buttons and the toggles follow the
 		// item that actually ended up centred.
