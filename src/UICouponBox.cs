@@ -52,23 +52,23 @@ public class UICouponBox : UIBase
 					switch (coupon.type)
 					{
 					case CommonEnum.CouponType.normal:
-						value = 50;
+						value = RuleInfo.GEM_NORMAL_COUPON_COUNT;
 						break;
 
 					case CommonEnum.CouponType.Regist:
-						value = 300;
+						value = RuleInfo.GEM_REGIST_COUPON_COUNT;
 						break;
 
 					case CommonEnum.CouponType.Special:
-						value = 500;
+						value = RuleInfo.GEM_SPECIAL_COUPON_COUNT;
 						break;
 
 					case CommonEnum.CouponType.Plus:
-						value = 600;
+						value = RuleInfo.GEM_PLUS_COUPON_COUNT;
 						break;
 
 					case CommonEnum.CouponType.Vip:
-						value = 2000;
+						value = RuleInfo.GEM_VIP_COUPON_COUNT;
 						break;
 					}
 
