@@ -9,7 +9,7 @@ public class LensTexture : MonoBehaviour
 	void Awake ()
 	{
 		// Layer 1 is outside the raycast mask below, which covers layers 9, 10 and 13 to 15.
-		gameObject.layer = 1;
+		gameObject.layer = StageDef.LAYER_FX;
 		mRenderer = GetComponent<Renderer>();
 	}
 	
@@ -29,7 +29,7 @@ public class LensTexture : MonoBehaviour
 		}
 
 		bool isOccu = Physics.Raycast(transform.position, diff, diff.magnitude,
-							  1 << 9 | 1 << 10 | 1 << 13 | 1 << 14 | 1 << 15);
+							  StageDef.HITLAYER_COLLIDER);
 		if (isOccu)
 		{
 			mRenderer.enabled = false;
