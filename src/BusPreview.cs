@@ -41,10 +41,10 @@ public class BusPreview : MonoBehaviour
         _obj.transform.parent = this.transform;
 		_obj.transform.localPosition = Vector3.zero;
 
-        Vector3 _scale = _obj.transform.localEulerAngles;
+        Vector3 _localAngle = _obj.transform.localEulerAngles;
 
-        _scale.y = 0.0f;
-        _obj.transform.localEulerAngles = _scale;
+        _localAngle.y = 0.0f;
+        _obj.transform.localEulerAngles = _localAngle;
 
         mCurAttachObject = _obj;
     }
