@@ -34,7 +34,7 @@ public class UILobbyTutorial : UIBase
 	/// <summary>
 	/// Each chapter can hold at most ten arrow children.
 	/// </summary>
-	private GameObject[,]	mChapterArrowArr = new GameObject[2, 10];
+	private GameObject[,]	mChapterArrowArr = new GameObject[TOTAL_CHAPTER_COUNT, 10];
 	private GameObject[]	mChapterArr = new GameObject[TOTAL_CHAPTER_COUNT];
 	private TweenScale		mNextTooltipTween;
 
