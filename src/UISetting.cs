@@ -226,10 +226,6 @@ public class UISetting : UIBase {
     /// </summary>
     /// <param name="_instant"></param>
     private void LanguegeButtonUpdate(bool _instant) {
-        UIButton koreanButton = mKoreanButton.GetComponent<UIButton>();
-        UIButton englishButton = mEnglishButton.GetComponent<UIButton>();
-        UIButton japaneseButton = mJapaneseButton.GetComponent<UIButton>();
-
         mKoreanButton.GetComponent<UIButton>().UpdateColor(_instant);
         mEnglishButton.GetComponent<UIButton>().UpdateColor(_instant);
         mJapaneseButton.GetComponent<UIButton>().UpdateColor(_instant);

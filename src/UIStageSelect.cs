@@ -48,9 +48,8 @@ public class UIStageSelect : UIBase
             // Four stages per page: stages 0-3 on Page0, 4-7 on Page1, 8-9 on Page2; the prefab
             // hierarchy must match this split.
             int page = i / 4;
-            int numb = i;
 
-            mStageButtonArr[i] = transform.Find("Scroll View/Grid/Page" + page + "/Stage" + numb).GetComponent<UIButton>();
+            mStageButtonArr[i] = transform.Find("Scroll View/Grid/Page" + page + "/Stage" + i).GetComponent<UIButton>();
         }
 
         for (int i = 0; i < mStageButtonArr.Length; ++i)
