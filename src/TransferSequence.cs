@@ -147,9 +147,9 @@ public class TransferSequence : MonoBehaviour
 		this.kGroupLoop     = _loop;
 	}
 
-	public void PlayGroupOnce(int _index)
+	public void PlayGroupOnce(int _group)
 	{
-		this.Play(_index, false);
+		this.Play(_group, false);
 	}
 	
 	IEnumerator ScaleUpdate(TransferInfo _info)
