@@ -109,22 +109,22 @@ public class TransferSequence : MonoBehaviour
 	/// </summary>
 	int GetLastGroupIndex( int _group )
 	{
-		bool bComlte = false;
+		bool bFoundGroup = false;
 		for(int i=0; i<this.kTransferInfoList.Count; ++i)
 		{
 			TransferInfo info = this.kTransferInfoList[i];
 			
 			if(_group == info.group)
 			{
-				bComlte = true;
+				bFoundGroup = true;
 			}
 			
-			if(bComlte && _group != info.group)
+			if(bFoundGroup && _group != info.group)
 			{
 				return i-1;
 			}
 			
-			if(bComlte && i==kTransferInfoList.Count-1)
+			if(bFoundGroup && i==kTransferInfoList.Count-1)
 			{
 				return i;
 			}
