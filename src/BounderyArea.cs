@@ -12,8 +12,8 @@ public class BounderyArea : MonoBehaviour
 
 	void OnCollisionEnter(Collision _col)
 	{
-		// Only objects on layer 10 end the run; the bus falls out before the crash is reported.
-		if (_col.gameObject.layer == 10) {
+		// Only objects on the player layer end the run; the bus falls out before the crash is reported.
+		if (_col.gameObject.layer == GameManager.LAYER_MASK_PLAYER) {
 			BusController.Instance.FallOut ();
 			PlayManager.Instance.Crash ();
 		}

@@ -52,9 +52,9 @@ public class CollisionUnit : BaseUnit
         {
             for (int i = 0; i < mColliders.Length; i++)
             {
-                // Objects on layer 13 get solid colliders and use OnCollisionEnter; all others are
+                // Objects on the structure layer get solid colliders and use OnCollisionEnter; all others are
                 // triggers and use OnTriggerEnter.
-                if (gameObject.layer == 13)
+                if (gameObject.layer == StageDef.LAYER_STRUCTURE)
                 {
                     mColliders[i].isTrigger = false;
                 }

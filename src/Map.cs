@@ -212,14 +212,14 @@ public class Map : MonoBehaviour
         boundery.localPosition = Vector3.zero;
 
         // Ground trigger under the boundary, sized from the grid. A 10 by 10 grid gives 10*25+200
-        // = 450 units on each side. It sits 10 units below the origin on layer 11.
+        // = 450 units on each side. It sits 10 units below the origin on the area layer.
         GameObject oneMillionDownload = new GameObject();
         oneMillionDownload.name = "OneMillionDownload";
         oneMillionDownload.transform.parent = boundery;
         oneMillionDownload.transform.localPosition = new Vector3(0, -10, 0);
         oneMillionDownload.transform.localRotation = Quaternion.identity;
         oneMillionDownload.transform.localScale = new Vector3((kOccColumnCount * 5f * 5f) + 200, 1, (kOccRowCount * 5f * 5f) + 200);
-        oneMillionDownload.layer = 11;
+        oneMillionDownload.layer = StageDef.LAYER_AREA;
         oneMillionDownload.AddComponent<BounderyArea>();
         oneMillionDownload.AddComponent<BoxCollider>();
 

@@ -60,8 +60,8 @@ public class Train : CollisionUnit
         }
 
         mCurSpeed = kMaxSpeed;
-        // Layer 9 is assigned to the train root every wake, overriding whatever the prefab had.
-        gameObject.layer = 9;
+        // The vehicle layer is assigned to the train root every wake, overriding whatever the prefab had.
+        gameObject.layer = GameManager.LAYER_MASK_VEHICLE;
 
         // The root transform follows the middle car; with 5 cars this is index 2, with 4 cars
         // index 2.

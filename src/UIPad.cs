@@ -76,8 +76,8 @@ public class UIPad : MonoBehaviour
         mHornTween.ResetToBeginning();
         mHornTween.enabled          = false;
 
-        // Puts only this root object on layer 12. The children keep their own layers.
-        gameObject.layer            = 12;
+        // Puts only this root object on the controller layer. The children keep their own layers.
+        gameObject.layer            = StageDef.LAYER_CONTROLLER;
 
         DriveTypeUpdate();
     }

@@ -7,8 +7,8 @@ public class UITouchControl : MonoBehaviour
 	private void Awake()
 	{
 		mSprites = GetComponentsInChildren<UISprite>();
-		// Layer 12 is the layer EasyTouch picks against for these buttons.
-		gameObject.layer = 12;
+		// The controller layer is the layer EasyTouch picks against for these buttons.
+		gameObject.layer = StageDef.LAYER_CONTROLLER;
 	}
 
 	/// <summary>
