@@ -364,8 +364,8 @@ public class Map : MonoBehaviour
         Vector3 camPos = Camera.main.transform.position;
         Vector3 busPos = BusController.Instance.transform.position;
 
-        int camX = (int)(camPos.x / 25f);
-        int camZ = (int)(camPos.z / 25f);
+        int camX = (int)(camPos.x / StageDef.OCCULDE_SIZE);
+        int camZ = (int)(camPos.z / StageDef.OCCULDE_SIZE);
 
         if(oldOccuIndexX == camX && oldOccuIndexZ == camZ)
         {
@@ -380,7 +380,7 @@ public class Map : MonoBehaviour
             GameData.OccData data = kStaticOccList[i];
 
             float dist = Vector3.Distance(data.center, camPos);
-            if (dist < 300)
+            if (dist < StageDef.CULL_STRUCT_RENDERER_DIST)
             {
                 data.range = true;
             }
@@ -402,12 +402,6 @@ public class Map : MonoBehaviour
         {
             yield return null;
         }
-        float cMinDist = 40;
-        float cMaxDist = 175;
-        float cSpotDist = 50;
-        int cullMaxComputCount = 55;
-        float cullAngle = 85;
-
         while (true)
         {
             Vector3 camForward = Camera.main.transform.forward;
@@ -429,10 +423,10 @@ public class Map : MonoBehaviour
                 if(data.range)
                 {
                     float angle = Vector3.Angle(camForward, data.center - camPos);
-                    if (angle > cullAngle)
+                    if (angle > StageDef.CULL_CAM_ANGLE)
                     {
                         float dist = Vector3.Distance(data.center, camPos);
-                        if (dist > cMinDist)
+                        if (dist > StageDef.CULL_BACK_DIST)
                         {
                             if (data.on)
                             {
@@ -474,7 +468,7 @@ public class Map : MonoBehaviour
                 if(data.on)
                 {
                     float dist = Vector3.Distance(data.center, busPos);
-                    if (dist < cSpotDist)
+                    if (dist < StageDef.COLLISION_CULL_DIST)
                     {
                         for (int j = 0; j < unitList.Count; ++j)
                         {
@@ -490,7 +484,7 @@ public class Map : MonoBehaviour
                     }
                 }
 
-                if (AddOccludeCompute(cullMaxComputCount))
+                if (AddOccludeCompute(StageDef.CULL_ONE_FRAME_COUNT))
                 {
                     yield return null;
                 }
@@ -515,10 +509,10 @@ public class Map : MonoBehaviour
 
                 // Vehicles beyond 175 units are always hidden. Vehicles closer than 40 units are
                 // always shown, even when behind the camera.
-                if (dist < cMaxDist)
+                if (dist < StageDef.CULL_VEHICLE_RENDERER_DIST)
                 {
                     float angle = Vector3.Angle(camForward, pos - camPos);
-                    if (angle > cullAngle && dist > cMinDist)
+                    if (angle > StageDef.CULL_CAM_ANGLE && dist > StageDef.CULL_BACK_DIST)
                     {
                         vehicle.SetVisible(false);
                     }
@@ -532,7 +526,7 @@ public class Map : MonoBehaviour
                     vehicle.SetVisible(false);
                 }
 
-                if(AddOccludeCompute(cullMaxComputCount))
+                if(AddOccludeCompute(StageDef.CULL_ONE_FRAME_COUNT))
                 {
                     yield return null;
                 }
@@ -574,7 +568,7 @@ public class Map : MonoBehaviour
             float dist = Vector3.Distance(point.transform.position, bus.position);
             // Only points within 250 units of the bus are used. If none qualify, no traffic is
             // spawned.
-            if(dist > 250)
+            if(dist > StageDef.VEHICLE_RANGE_OUT_DIST)
             {
                 continue;
             }
@@ -650,7 +644,7 @@ public class Map : MonoBehaviour
         {
             CurvePoint point = mTrackRespawnList[i][0]; //상행의 시작 리스폰 포인트만 사용
             float dist = Vector3.Distance(point.transform.position, bus.position);
-            if (dist < 200)
+            if (dist < StageDef.VEHICLE_RANGE_RESPAWN_DIST)
             {
                 mRespawnPoint.Add(point);
             }
