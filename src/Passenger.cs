@@ -65,7 +65,7 @@ public class Passenger : CollisionUnit
     {
         // Beyond 100 units from the stage camera, the passenger is hidden and its animator is
         // frozen. Its state logic still runs.
-        if (Vector3.Distance(StageCamera.Instance.transform.position, transform.position) < 100)
+        if (Vector3.Distance(StageCamera.Instance.transform.position, transform.position) < StageDef.CULL_PASSENGER_RANGE)
         {
             SetVisible(true);
             mAnimator.speed = 1;

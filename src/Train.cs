@@ -107,7 +107,7 @@ public class Train : CollisionUnit
             SetVisible(true);
         }
         
-        if (dist >= 50.0f)
+        if (dist >= StageDef.COLLISION_CULL_DIST)
         {
             SetHitable(false);
         }

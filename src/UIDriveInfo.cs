@@ -206,7 +206,7 @@ public class UIDriveInfo : UIBase
                 continue;
             
             // A point raises its marker once the bus comes within 50 units of it.
-            if (Vector3.Distance(BusController.Instance.transform.position, pt.position) < 50)
+            if (Vector3.Distance(BusController.Instance.transform.position, pt.position) < StageDef.CULL_ICON_RANGE)
             {
                 mRespawnUsedList.Add(pt);
 
@@ -221,7 +221,7 @@ public class UIDriveInfo : UIBase
             if (mCautionUsedList.Contains(sb))
                 continue;
 
-            if (Vector3.Distance(BusController.Instance.transform.position, sb.transform.position) < 50)
+            if (Vector3.Distance(BusController.Instance.transform.position, sb.transform.position) < StageDef.CULL_ICON_RANGE)
             {
                 mCautionUsedList.Add(sb);
 

@@ -150,7 +150,7 @@ public class UIEmotionUnit : MonoBehaviour
 	private void ScreenPosUpdate()
 	{
 		// Beyond 50 units from the camera the bubble is hidden but still times out.
-		if (Vector3.Distance(StageCamera.Instance.transform.position, kTarget.position) < 50.0f)
+		if (Vector3.Distance(StageCamera.Instance.transform.position, kTarget.position) < StageDef.CULL_EMOTICON_RANGE)
 		{
 			Vector3 viewPos = StageCamera.Instance.kCamera.WorldToScreenPoint(kTarget.position + Vector3.up * mHeightOffset);
 			// Off screen right, top or behind the camera hides it; negative x and y are not

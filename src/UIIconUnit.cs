@@ -95,7 +95,7 @@ public class UIIconUnit : MonoBehaviour
 		}
 
 		// Distance is measured from the bus, not the camera, unlike the emotion bubble.
-		if (Vector3.Distance(BusController.Instance.transform.position, mTargetPos) < 50.0f)
+		if (Vector3.Distance(BusController.Instance.transform.position, mTargetPos) < StageDef.CULL_ICON_RANGE)
 		{
 			Vector3 viewPos = StageCamera.Instance.kCamera.WorldToScreenPoint(mTargetPos);
 			if (viewPos.x > Screen.width || viewPos.y > Screen.height || viewPos.z < 0)
