@@ -301,12 +301,12 @@ public class Map : MonoBehaviour
 
         float distance = 15;
 
-        for (int j = 0, second = (int)(curve.ToLength(curve.pointCount - 1) / distance); j < second + 1; ++j)
+        for (int j = 0, lastIndex = (int)(curve.ToLength(curve.pointCount - 1) / distance); j < lastIndex + 1; ++j)
         {
             GameObject obj = PoolManager.Instance.Pop("Effect/NaviArrow", null);
 
             NaviArrow navi = obj.GetComponent<NaviArrow>();
-            navi.SetTrack(mNaviTrackList[_index], (float)j * distance);
+            navi.SetTrack(mNaviTrackList[_index], j * distance);
             navi.kIsPlay = true;
             if(mNavArrowList.Contains(obj) == false)
             {
@@ -360,9 +360,7 @@ public class Map : MonoBehaviour
             return;
         }
 
-        Vector3 camForward = Camera.main.transform.forward;
         Vector3 camPos = Camera.main.transform.position;
-        Vector3 busPos = BusController.Instance.transform.position;
 
         int camX = (int)(camPos.x / StageDef.OCCULDE_SIZE);
         int camZ = (int)(camPos.z / StageDef.OCCULDE_SIZE);
