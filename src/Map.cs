@@ -177,26 +177,26 @@ public class Map : MonoBehaviour
             mNaviTrackList.Add(naviTrackRoot.Find(i.ToString()).GetComponent<TrackCurve>());
         }
 
-        DT_VehicleData_Info DT_VehicleData_Info = CDT_VehicleData_Manager.Instance.GetInfo(LocalInfo.selectCourse);
+        DT_VehicleData_Info vehicleInfo = CDT_VehicleData_Manager.Instance.GetInfo(LocalInfo.selectCourse);
 
         // Each count repeats its name list cyclically. For example, a Taxi count of 5 gives Taxi
         // 01, 02, 01, 02, 01. The call order fixes the order in which vehicles are later spawned.
-        AddVehicleList(CarNameList, DT_VehicleData_Info.Car);
-        AddVehicleList(BusNameList, DT_VehicleData_Info.Bus);
-        AddVehicleList(TaxiNameList, DT_VehicleData_Info.Taxi);
-        AddVehicleList(TruckNameList, DT_VehicleData_Info.Truck);
-        AddVehicleList(PickupTruckNameList, DT_VehicleData_Info.PickupTruck);
-        AddVehicleList(SUVNameList, DT_VehicleData_Info.SUV);
-        AddVehicleList(MuscleNameList, DT_VehicleData_Info.Muscle);
-        AddVehicleList(CampingCarNameList, DT_VehicleData_Info.Camping);
-        AddVehicleList(EmptyContainerNameList, DT_VehicleData_Info.EmptyContainer);
-        AddVehicleList(FillContainerNameList, DT_VehicleData_Info.FillContainer);
-        AddVehicleList(AmbulanceNameList, DT_VehicleData_Info.Ambulance);
-        AddVehicleList(FireTruckNameList, DT_VehicleData_Info.FireTruck);
-        AddVehicleList(PoliceNameList, DT_VehicleData_Info.Police);
-        AddVehicleList(EmergencyAmbulanceNameList, DT_VehicleData_Info.EmergencyAmbulance);
-        AddVehicleList(EmergencyFireTruckNameList, DT_VehicleData_Info.EmergencyFireTruck);
-        AddVehicleList(EmergencyPoliceNameList, DT_VehicleData_Info.EmergencyPolice);
+        AddVehicleList(CarNameList, vehicleInfo.Car);
+        AddVehicleList(BusNameList, vehicleInfo.Bus);
+        AddVehicleList(TaxiNameList, vehicleInfo.Taxi);
+        AddVehicleList(TruckNameList, vehicleInfo.Truck);
+        AddVehicleList(PickupTruckNameList, vehicleInfo.PickupTruck);
+        AddVehicleList(SUVNameList, vehicleInfo.SUV);
+        AddVehicleList(MuscleNameList, vehicleInfo.Muscle);
+        AddVehicleList(CampingCarNameList, vehicleInfo.Camping);
+        AddVehicleList(EmptyContainerNameList, vehicleInfo.EmptyContainer);
+        AddVehicleList(FillContainerNameList, vehicleInfo.FillContainer);
+        AddVehicleList(AmbulanceNameList, vehicleInfo.Ambulance);
+        AddVehicleList(FireTruckNameList, vehicleInfo.FireTruck);
+        AddVehicleList(PoliceNameList, vehicleInfo.Police);
+        AddVehicleList(EmergencyAmbulanceNameList, vehicleInfo.EmergencyAmbulance);
+        AddVehicleList(EmergencyFireTruckNameList, vehicleInfo.EmergencyFireTruck);
+        AddVehicleList(EmergencyPoliceNameList, vehicleInfo.EmergencyPolice);
 
         // One vehicle per track point at most. With 30 names but 20 usable points, only 20
         // vehicles are spawned.
