@@ -273,7 +273,7 @@ public class BusStop : MonoBehaviour
             mPassengerDiceList.Add(i);
         }
 
-        Passenger nextPassenger = null;
+        Passenger frontPassenger = null;
         for (int i = 0; i < _count; i++)
         {
             int diceNum = UnityEngine.Random.Range(0, mPassengerDiceList.Count);
@@ -287,10 +287,10 @@ public class BusStop : MonoBehaviour
             tPassenger.transform.position += kGetonPassengerSpot.right * UnityEngine.Random.Range(-2f, 0f);
             tPassenger.kPeopleType = diceValue;
             // Each passenger is linked to the one spawned before it; the first gets null.
-            tPassenger.SetBusStop(this, nextPassenger);
+            tPassenger.SetBusStop(this, frontPassenger);
 
             kPassengerList.Add(tPassenger);
-            nextPassenger = tPassenger;
+            frontPassenger = tPassenger;
             count++;
         }
     }
