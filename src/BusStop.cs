@@ -268,7 +268,7 @@ public class BusStop : MonoBehaviour
         mPassengerDiceList.Clear();
         // Dice of 16 passenger models drawn without replacement, so no model repeats at one stop;
         // a _count above 16 would index an empty list.
-        for (int i = 0; i < 16; i++)
+        for (int i = 0; i < StageDef.MAX_PASSENGER_TYPE; i++)
         {
             mPassengerDiceList.Add(i);
         }
