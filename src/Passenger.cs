@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Bus-stop passenger. It waits facing the bus entrance, walks in queue behind kFrontPassenger to
-/// board, or walks away from the stop after getting off. In mode 2 its colliders stay disabled.
+/// board, or walks away from the stop after getting off. In Crazy mode its colliders stay disabled.
 /// </summary>
 public class Passenger : CollisionUnit
 {
@@ -47,7 +47,7 @@ public class Passenger : CollisionUnit
     {
         mAnimator = GetComponent<Animator>();
 
-        if(LocalInfo.recentMode == 2)
+        if(LocalInfo.recentMode == (int)CommonEnum.ModeType.Crazy)
         {
             for(int i = 0; i < mColliders.Length; ++i)
             {
@@ -231,7 +231,7 @@ public class Passenger : CollisionUnit
     {
         StopAllCoroutines();
 
-        if (LocalInfo.recentMode != 2)
+        if (LocalInfo.recentMode != (int)CommonEnum.ModeType.Crazy)
         {
             for (int i = 0; i < mColliders.Length; ++i)
             {
