@@ -123,11 +123,11 @@ public class UIPad : MonoBehaviour
                 return;
             case DriveType.Button:
                 // 버튼 각
-                angle = mDriveButton.AngleRatio() * 40;
+                angle = mDriveButton.AngleRatio() * StageDef.DRIVE_ANGLE;
                 break;
             case DriveType.Handle:
                 // 핸들 각
-                angle = mDriveHandle.AngleRatio() * 40;
+                angle = mDriveHandle.AngleRatio() * StageDef.DRIVE_ANGLE;
                 break;
         }
         
