@@ -427,7 +427,7 @@ public class UIDriveInfo : UIBase
     {
         // Random.Range with int arguments excludes the maximum, so this gives 0, 1 or 2, one per
         // notice sprite.
-        ParkingType pt = (ParkingType)UnityEngine.Random.Range(0, 3);
+        ParkingType pt = (ParkingType)UnityEngine.Random.Range(0, (int)ParkingType.Max);
 
         // 스프라이트 감춤
         for (int i = 0; i < mParkingTypeSprs.Length; i++)
@@ -478,7 +478,7 @@ public class UIDriveInfo : UIBase
             mDamageSprite[i].enabled = false;
         }
 
-        int chance = UnityEngine.Random.Range(0, 2);
+        int chance = UnityEngine.Random.Range(0, (int)DamageType.Max);
         mDamageSprite[chance].enabled = true;
         mDamageTweenAlpha[chance].ResetToBeginning();
         mDamageTweenAlpha[chance].PlayForward();
