@@ -598,8 +598,8 @@ public class UIResult : UIBase
 	
 	public void OnAddGemClick()
 	{
-		// The 20 here must match the 20 gems granted in AddGem.
-		string msg = string.Format(LangHelper.GetText(90500005), 20);
+		// The count shown is the one AddGem grants.
+		string msg = string.Format(LangHelper.GetText(90500005), RuleInfo.GEM_STAGE_AD_COUNT);
 		UIMessageBox.SetMessage(msg);
 		
 						
@@ -629,11 +629,11 @@ public class UIResult : UIBase
 		
 		// int.Parse relies on mGemLabel holding plain digits, as set by ClearInactive or the
 		// count-up in ResultMainTween.
-		int resultGem = int.Parse(mGemLabel.text) + 20;
+		int resultGem = int.Parse(mGemLabel.text) + RuleInfo.GEM_STAGE_AD_COUNT;
 		mGemLabel.text = resultGem.ToString();
 		
-		LocalInfo.myGem += 20;
-		CommonUIRoot.Instance.kReward.GainFreeRewardGem(20);
+		LocalInfo.myGem += RuleInfo.GEM_STAGE_AD_COUNT;
+		CommonUIRoot.Instance.kReward.GainFreeRewardGem(RuleInfo.GEM_STAGE_AD_COUNT);
 		
 		mGemButton.isEnabled = false;
 	}
