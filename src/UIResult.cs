@@ -124,7 +124,6 @@ public class UIResult : UIBase
 	{
 		AdManager.Instance.ShowInterstitialAd(null);
 
-		DT_StageData_Info nextCourse = CDT_StageData_Manager.Instance.GetInfo(LocalInfo.selectCourse);
 		LocalInfo.selectCourse++;
 		
 		LobbyUIRoot.ReserveCourse = true;
