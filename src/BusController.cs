@@ -31,7 +31,7 @@ public class BusController : MonoBehaviour
     private float mSpeed = 0f;
     private bool mIsBrakeHold = false;
     private int mPassengerCount = 0;
-    private int mLastStayIndex = -1;
+    private int mLastStayIndex = StageDef.NONE_INDEX;
 
     void Awake()
     {

@@ -214,7 +214,7 @@ public class BusStop : MonoBehaviour
             // lingers.
             BusController.Instance.kBusInEdgeCount = 0;
 
-            PlayManager.Instance.kStayBusStopIndex = -1;
+            PlayManager.Instance.kStayBusStopIndex = StageDef.NONE_INDEX;
             StageUIRoot.Instance.kDriveInfo.BusStopStayInfoRelease();
         }
     }

@@ -25,6 +25,6 @@ public class CurvePoint : MonoBehaviour
                 return i;
             }
         }
-        return -1;
+        return StageDef.NONE_INDEX;
     }
 }

@@ -21,7 +21,7 @@ public class PlayManager : MonoBehaviour
     public bool kIsPlay, kIsFinish, kIsClear;
     // Target stop (BusStop.kRegistList index) and the stop the bus stands in (-1 = none).
     [HideInInspector]
-    public int kNextBusStopIndex, kStayBusStopIndex = -1;
+    public int kNextBusStopIndex, kStayBusStopIndex = StageDef.NONE_INDEX;
     [HideInInspector]
     public int kCurStageIndex, kMissionStar, kCrashCount;
     [HideInInspector]
@@ -61,7 +61,7 @@ public class PlayManager : MonoBehaviour
         kCurrentMode = (CommonEnum.ModeType)LocalInfo.recentMode;
         kRemainTime = mStageInfo.StartTime + mBusInfo.AddTime;
         kMissionStar = CommonDef.MAX_STAR_COUNT;
-        kStayBusStopIndex = -1;
+        kStayBusStopIndex = StageDef.NONE_INDEX;
 
         // The registries are static: empty them before the new map's stops and walkers wake.
         BusStop.kRegistList.Clear();
@@ -363,7 +363,7 @@ public class PlayManager : MonoBehaviour
 
         mBus.kBusInEdgeCount = 0;
         mBus.kIsInBusStop = false;
-        kStayBusStopIndex = -1;
+        kStayBusStopIndex = StageDef.NONE_INDEX;
         StageUIRoot.Instance.kDriveInfo.BusStopStayInfoRelease();
         ArmBusStop(next);
     }
