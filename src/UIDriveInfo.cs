@@ -68,14 +68,14 @@ public class UIDriveInfo : UIBase
     /// </summary>
     private List<SpeedBump>         mCautionUsedList    = new List<SpeedBump>();
     // 주차 공지 정보
-    private TweenAlpha[]            mParkingTweenAlphas = new TweenAlpha[3];
-    private TweenScale[]            mParkingTweenScales = new TweenScale[3];
-    private UISprite[]              mParkingTypeSprs    = new UISprite[3];
+    private TweenAlpha[]            mParkingTweenAlphas = new TweenAlpha[(int)ParkingType.Max];
+    private TweenScale[]            mParkingTweenScales = new TweenScale[(int)ParkingType.Max];
+    private UISprite[]              mParkingTypeSprs    = new UISprite[(int)ParkingType.Max];
     private Coroutine               mNoticeReleaseCor;
     // 손상 정보
-    private UISprite[]              mDamageSprite       = new UISprite[2];
-    private TweenScale[]            mDamageTweenScale   = new TweenScale[2];
-    private TweenAlpha[]            mDamageTweenAlpha   = new TweenAlpha[2];
+    private UISprite[]              mDamageSprite       = new UISprite[(int)DamageType.Max];
+    private TweenScale[]            mDamageTweenScale   = new TweenScale[(int)DamageType.Max];
+    private TweenAlpha[]            mDamageTweenAlpha   = new TweenAlpha[(int)DamageType.Max];
     /// <summary>
     /// None means no light has been shown yet, so the first TrafficLight call always differs and
     /// gets drawn.
